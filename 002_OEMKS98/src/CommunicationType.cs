@@ -1,0 +1,10 @@
+namespace OEM_KS98
+{
+    public enum CommunicationType
+    {
+        OpenClientActivateFU,
+        TransferOnly,
+        CloseClientDeactivateFU,
+        All
+    }
+}
