@@ -107,7 +107,7 @@ namespace OEM_KS98 {
         public void saveImageWithPrepare(String path, ImageData imageData) {
             int transparentColorIndex = Statics.getTransparentColorIndex(imageData.imageData);
             Bitmap bitmap = Statics.byteArrayToImage(imageData.imageData);
-            int[] pixelIndices = Statics.getPixelIndices(bitmap);
+            int[,] pixelIndices = Statics.getPixelIndices(bitmap);
 
             Image image = Statics.getImage(pixelIndices, transparentColorIndex, bitmap.PixelFormat, bitmap.Palette);
             image.Save(path);

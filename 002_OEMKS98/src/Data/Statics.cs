@@ -6,8 +6,6 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Drawing.Imaging;
-using OEM_KS98.Exceptions;
-using DCH;
 
 namespace OEM_KS98.Data
 {

@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using OEM_KS98.src.Data;
 using OEM_KS98.src.Model.Data;
-using OEM_KS98.src.Model.Data.Constants;
 using System.Windows.Forms;
 using System.IO.Compression;
 using Newtonsoft.Json;

@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using ModbusClient;
 using Newtonsoft.Json;
 using OEM_KS98.Data;
-using OEM_KS98.Data.JsonData;
 using OEM_KS98.Properties;
 using OEM_KS98.Views.Popups;
 

@@ -10,9 +10,7 @@ using OEM_KS98.Data;
 using ModbusClient;
 using OEM_KS98.Views.Settings;
 using System.Linq;
-using OEM_KS98.src.UI.StartScreenImageEditors.Interface;
 using OEM_KS98.src.Model.Data;
-using OEM_KS98.src.UI.StartScreenImageEditors.Main;
 using ClassLib;
 
 namespace OEM_KS98.Views.Settings

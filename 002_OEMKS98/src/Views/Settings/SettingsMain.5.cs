@@ -18,21 +18,9 @@ using ModbusClient;
 using OEM_KS98.Data;
 using OEM_KS98.Properties;
 using OEM_KS98.src.Model.Data;
-using OEM_KS98.src.Utils.View;
-using OEM_KS98.Views.Hydraulics;
-using OEM_KS98.Views.IOMonitor;
-using OEM_KS98.Views.PADeV;
-using OEM_KS98.Views.PLC;
-using OEM_KS98.Views.Processor;
-using OEM_KS98.Views.Settings.Subpages;
 using OEM_KS98.Views.VUser;
-using OEM_KS98.Views.XY_Path;
 using System.Linq;
 using System.Collections.Generic;
-using OEM_KS98.src.Presenter;
-using ClassLib.Msg;
-using OEM_KS98.src.Localization;
-using static ClassLib.Msg.MsgBox;
 
 namespace OEM_KS98.Views.Settings
 {

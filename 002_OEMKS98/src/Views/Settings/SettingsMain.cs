@@ -9,10 +9,7 @@ namespace OEM_KS98.Views.Settings
   using System.Windows.Forms;
   using Data;
   using Items;
-  using Language;
   using OEM_KS98.src.Model.Data;
-  using Services;
-  using Services.FileController;
 
   public partial class SettingsMain : Form
   {
@@ -185,7 +182,7 @@ namespace OEM_KS98.Views.Settings
     {
       string szExpiration;
       string szMessage;
-      int nFunctionality = License.GetFunctionality(SettingsMain.licenceCode, out szExpiration, out szMessage);
+      int nFunctionality = OEM_KS98.Views.License.GetFunctionality(SettingsMain.licenceCode, out szExpiration, out szMessage);
 
       if ((nFunctionality >= 0) && (nFunctionality < 4))
       {

@@ -1,0 +1,7 @@
+namespace OEM_KS98
+{
+    public enum ERRORCODES
+    {
+        READ_DONE = 0xE6
+    }
+}
