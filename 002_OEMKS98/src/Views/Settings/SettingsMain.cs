@@ -148,7 +148,7 @@ namespace OEM_KS98.Views.Settings
     /// </summary>
     private const int licenceCode = 7;
 
-    private bool bDemoLicence;
+    private bool bDemoLicence = true;
 
     private string CurrentProgressText = string.Empty;
 
@@ -254,7 +254,6 @@ namespace OEM_KS98.Views.Settings
       else
       {
         this.InitLicence();
-        this.ReadCommandLineArgs();
         this.m_FileController = new FileController(this);
         this.m_FileController.Init();
       }
@@ -270,6 +269,10 @@ namespace OEM_KS98.Views.Settings
       this.InitIconData();
       this.InitVUSERPage();
       this.RegistEventHandles();
+      if (false == reinitialize)
+      {
+        this.ReadCommandLineArgs();
+      }
     }
 
     private void ReadCommandLineArgs()
