@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using ModbusClient;
 using Xunit;
@@ -14,15 +13,6 @@ namespace OEM_KS98.Tests
         // Driver codes as in OEM_KS98.Data.Statics
         private const int DC_NOT_OPEN = -6;
         private const int ILLEGAL_FUNCTION = -201;
-
-        // xunit shadow-copies ModbusClient.dll, and Mono looks for the native library beside it.
-        static ModbusClientTests()
-        {
-            string from = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "libMBusRTU.so");
-            string to = Path.Combine(Path.GetDirectoryName(typeof(ModbusClientHandler).Assembly.Location), "libMBusRTU.so");
-            if (!File.Exists(to))
-                File.Copy(from, to);
-        }
 
         private static byte[] Pattern(int length, int seed)
         {
