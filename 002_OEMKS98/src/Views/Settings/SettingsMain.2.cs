@@ -167,8 +167,8 @@ namespace OEM_KS98.Views.Settings
             pb.Height = iconImage.Height;
             pb.BackColor = Color.Transparent;
 
-            int x = Convert.ToInt32(dataGridViewVUSERElements.Rows[m_VUSER.CurrentRowIndex].Cells[3].Value);
-            int y = Convert.ToInt32(dataGridViewVUSERElements.Rows[m_VUSER.CurrentRowIndex].Cells[4].Value);
+            int x = Convert.ToInt32(dataGridViewVUSERElements.Rows[row].Cells[3].Value);
+            int y = Convert.ToInt32(dataGridViewVUSERElements.Rows[row].Cells[4].Value);
             if(x >= 0 && y >= 0)
                 pb.Location = new Point(x, y);
             return pb;

@@ -497,7 +497,7 @@ namespace OEM_KS98.Views.Settings
         {
             
             List<string> paths = m_FileController.GetRecentFilePahts().Split('\n').ToList();
-            paths = paths.Distinct().ToList();
+            paths = Enumerable.Reverse(paths).Distinct().Reverse().ToList();
             // Missing files and directories are dropped. The empty entry produced by the leading
             // newline of the stored string is dropped here as well, because File.Exists is false
             // for an empty path.

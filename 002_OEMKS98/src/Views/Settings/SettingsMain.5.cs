@@ -431,7 +431,7 @@ namespace OEM_KS98.Views.Settings
                         // rows; with fewer rows the selection is cleared instead.
                         if (dataGridViewVUSERElements.Rows.Count == 16)
                         {
-                            dataGridViewVUSERElements.Rows[m_VUSER.CurrentRowIndex].Selected = true;
+                            dataGridViewVUSERElements.Rows[dataGridViewCell.RowIndex].Selected = true;
                             SetPictureBoxHighlight(picturebox);
                         }
                         else
