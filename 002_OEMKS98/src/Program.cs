@@ -12,6 +12,7 @@ namespace OEM_KS98
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+            System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(Settings.Default.SelectedLanguage);
             Application.Run(new SettingsMain());
         }
     }
