@@ -350,19 +350,19 @@ namespace OEM_KS98.Views.Settings
                 for (int rowIndex = 0; rowIndex < rows.Count; ++rowIndex)
                 {
                     string[] fileDescriptions = rows[rowIndex];
-                    dataGridViewVUSERElements.Rows.Add(fileDescriptions);
 
                     // Each row gets its own fresh combo box cells for cells 1 and 2, the off and
                     // on image columns. The items are filled before the value is set, so the
-                    // stored name is offered as a choice.
+                    // stored name is offered as a choice. The row is built with these cells before
+                    // it is added (Mono's Cells[i] setter inserts a cell instead of replacing it).
                     DataGridViewComboBoxCell dataGridViewComboBoxFileAttr2 = new DataGridViewComboBoxCell();
                     dataGridViewComboBoxFileAttr2.Items.AddRange(imageIDs);
-                    dataGridViewVUSERElements.Rows[rowIndex].Cells[2] = dataGridViewComboBoxFileAttr2;
-                    dataGridViewVUSERElements.Rows[rowIndex].Cells[2].Value = fileDescriptions[2];
                     DataGridViewComboBoxCell dataGridViewComboBoxFileAttr = new DataGridViewComboBoxCell();
                     dataGridViewComboBoxFileAttr.Items.AddRange(imageIDs);
-                    dataGridViewVUSERElements.Rows[rowIndex].Cells[1] = dataGridViewComboBoxFileAttr;
-                    dataGridViewVUSERElements.Rows[rowIndex].Cells[1].Value = fileDescriptions[1];
+                    DataGridViewRow row = new DataGridViewRow();
+                    row.Cells.AddRange(new DataGridViewTextBoxCell(), dataGridViewComboBoxFileAttr, dataGridViewComboBoxFileAttr2, new DataGridViewTextBoxCell(), new DataGridViewTextBoxCell());
+                    row.SetValues(fileDescriptions);
+                    dataGridViewVUSERElements.Rows.Add(row);
                 }
 
                 dataGridViewVUSERElements.ClearSelection();
@@ -414,9 +414,8 @@ namespace OEM_KS98.Views.Settings
                 Page currentPage = m_VUSER.GetCurrentPage();
                 if (currentPage != null)
                 {
-                    // The element index is the row above the current cell's row, clamped at 0. For
-                    // example, row 3 gives element 2, and rows 0 and 1 both give element 0.
-                    int elementIndex = dataGridViewCell.RowIndex - 1 >= 0 ? dataGridViewCell.RowIndex - 1 : 0;
+                    // The element index is the current cell's row.
+                    int elementIndex = dataGridViewCell.RowIndex;
                     PictureBox pictureboxON = currentPage.GetPictureBox(elementIndex, 1);
                     PictureBox pictureboxOFF = currentPage.GetPictureBox(elementIndex, 0);
                     // The box shown for the element is chosen by the page's radio state: the off
