@@ -175,6 +175,17 @@ namespace OEM_KS98.Tests
         }
 
         [Fact]
+        public void ClickingTheEmptyPreviewBeforeAnyRowRemovesTheHighlight()
+        {
+            using (new Ui())
+            using (var main = Open())
+            {
+                Ui.Call(main, "VUSERPanel_Click", main, EventArgs.Empty);
+                Assert.False(C<Panel>(main, "VUSERHighLightPanel").Visible);
+            }
+        }
+
+        [Fact]
         public void HidingTheStatusBarHidesTheTitleBarAndShowingTheTitleBarShowsTheStatusBar()
         {
             using (var ui = new Ui())

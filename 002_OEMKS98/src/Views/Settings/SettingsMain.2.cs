@@ -257,7 +257,7 @@ namespace OEM_KS98.Views.Settings
             VUSERHighLightPanel.Height = 0;
             VUSERHighLightPanel.Location = new Point(0, 0);
             VUSERHighLightPanel.Visible = false;
-            dataGridViewVUSERElements.Rows[m_VUSER.CurrentRowIndex].Selected = false;
+            dataGridViewVUSERElements.ClearSelection();
         }
 
         /// <summary>
