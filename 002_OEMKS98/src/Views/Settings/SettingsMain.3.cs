@@ -437,19 +437,19 @@ namespace OEM_KS98.Views.Settings
             return data.Length;
         }
 
-        private short CalcJPGImageSize(byte[] data)
+        private int CalcJPGImageSize(byte[] data)
         {
-            short index = 0;
+            int index = 0;
             for (index = 0; index < data.Length; index++)
             {
                 //Ende der Bilddaten gefunden
                 if ((data[index] == 0xff) && (index + 1 < data.Length) && (data[index + 1] == 0xd9))
                 {
-                    return (short)(index + 1);
+                    return index + 1;
                 }
             }
 
-            return (short)data.Length;
+            return data.Length;
         }
 
         private void readVUSERImages(CommunicationType communicationType)
