@@ -88,7 +88,7 @@ namespace OEM_KS98 {
                         m_settingsMain.m_iconPaths[1, 3] = Path.Combine(directoryName, items[1]);
                     } else { 
                         m_settingsMain.showError(Resource1.IDS_ERROR_LOAD_COLORS_SYNTAX);
-                        break; 
+                        return null;
                     }
 
                 }
