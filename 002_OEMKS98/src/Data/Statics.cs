@@ -667,6 +667,8 @@ namespace OEM_KS98.Data
                 return null;
             buf[10] |= 0x70;
             dest.Write(buf, 0, 13);
+            if ((buf[10] & 0x80) != 0 && transparentIndex >= (2 << (buf[10] & 7)))
+                transparentIndex = -1; // not in the colour table: libgdiplus refuses to load such a GIF
 
             int colors = 0;
             if ((buf[10] & 0x80) != 0)
