@@ -636,7 +636,9 @@ namespace OEM_KS98.Data
             {
                 MemoryStream ms = new MemoryStream(imageData);
                 ms.Position = 0;
-                return (Bitmap)Bitmap.FromStream(ms, true);
+                Bitmap bitmap = (Bitmap)Bitmap.FromStream(ms, true);
+                // Mono draws no 24bpp image (any JPEG) in a double-buffered PictureBox: hand on a 32bpp copy
+                return bitmap.PixelFormat == PixelFormat.Format24bppRgb ? new Bitmap(bitmap) : bitmap;
             }
             catch
             {
