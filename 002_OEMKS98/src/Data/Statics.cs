@@ -650,7 +650,17 @@ namespace OEM_KS98.Data
         {
             MemoryStream ms = new MemoryStream();
             imageIn.Save(ms, ImageFormat.Gif);
-            return ms.ToArray();
+            byte[] gif = ms.ToArray();
+            // libgdiplus repeats the 256-colour global table as a local one, 768 bytes more than an
+            // image needs (eight icons no longer fit the icon block): drop that copy
+            int descriptor = 13 + 768;
+            if (gif[10] == 0xF7 && gif.Length > descriptor + 778 && gif[descriptor] == 0x2C && gif[descriptor + 9] == 0x87
+                && gif.Skip(13).Take(768).SequenceEqual(gif.Skip(descriptor + 10).Take(768)))
+            {
+                gif[descriptor + 9] = 0;
+                return gif.Take(descriptor + 10).Concat(gif.Skip(descriptor + 778)).ToArray();
+            }
+            return gif;
         }
 
         internal static byte[] storeTransparentColorIndexInImageData(byte[] imageData, int transparentIndex)
