@@ -486,7 +486,7 @@ namespace OEM_KS98.Views.Settings
             if (colorDialog1.ShowDialog() == DialogResult.OK) {
                 Properties.Settings.Default.CustomColors = colorDialog1.CustomColors;
                 Properties.Settings.Default.Save();
-            }
+            } else return;
 
             changeColorOfArea(m_currentSelectedColorArea, colorDialog1.Color);
             m_colors[m_currentSelectedColorSet, m_currentSelectedColorArea] = colorDialog1.Color;
