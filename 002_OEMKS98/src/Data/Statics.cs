@@ -636,7 +636,9 @@ namespace OEM_KS98.Data
             {
                 MemoryStream ms = new MemoryStream(imageData);
                 ms.Position = 0;
-                return (Bitmap)Bitmap.FromStream(ms, true);
+                Bitmap bitmap = (Bitmap)Bitmap.FromStream(ms, true);
+                // Mono draws no 24bpp image (any JPEG) in a double-buffered PictureBox: hand on a 32bpp copy
+                return bitmap.PixelFormat == PixelFormat.Format24bppRgb ? new Bitmap(bitmap) : bitmap;
             }
             catch
             {
@@ -648,7 +650,17 @@ namespace OEM_KS98.Data
         {
             MemoryStream ms = new MemoryStream();
             imageIn.Save(ms, ImageFormat.Gif);
-            return ms.ToArray();
+            byte[] gif = ms.ToArray();
+            // libgdiplus repeats the 256-colour global table as a local one, 768 bytes more than an
+            // image needs (eight icons no longer fit the icon block): drop that copy
+            int descriptor = 13 + 768;
+            if (gif[10] == 0xF7 && gif.Length > descriptor + 778 && gif[descriptor] == 0x2C && gif[descriptor + 9] == 0x87
+                && gif.Skip(13).Take(768).SequenceEqual(gif.Skip(descriptor + 10).Take(768)))
+            {
+                gif[descriptor + 9] = 0;
+                return gif.Take(descriptor + 10).Concat(gif.Skip(descriptor + 778)).ToArray();
+            }
+            return gif;
         }
 
         internal static byte[] storeTransparentColorIndexInImageData(byte[] imageData, int transparentIndex)
@@ -667,6 +679,8 @@ namespace OEM_KS98.Data
                 return null;
             buf[10] |= 0x70;
             dest.Write(buf, 0, 13);
+            if ((buf[10] & 0x80) != 0 && transparentIndex >= (2 << (buf[10] & 7)))
+                transparentIndex = -1; // not in the colour table: libgdiplus refuses to load such a GIF
 
             int colors = 0;
             if ((buf[10] & 0x80) != 0)
