@@ -45,16 +45,7 @@ namespace OEM_KS98.Tests
 
         private string Gif(string name, int width, int height, Color color)
         {
-            string path = Path.Combine(dir, name);
-            using (Bitmap bitmap = new Bitmap(width, height))
-            {
-                using (Graphics g = Graphics.FromImage(bitmap))
-                {
-                    g.Clear(color);
-                }
-                bitmap.Save(path, ImageFormat.Gif);
-            }
-            return path;
+            return Ui.Gif(Path.Combine(dir, name), color, width, height);
         }
 
         private FileSpec Spec(string name)

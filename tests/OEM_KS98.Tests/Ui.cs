@@ -2,6 +2,8 @@
 // opens while a test runs, and reaches the form's private handlers and fields.
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -50,6 +52,17 @@ namespace OEM_KS98.Tests
             {
                 throw e.InnerException;
             }
+        }
+
+        /// <summary>Writes a GIF of one colour to path and returns the path.</summary>
+        public static string Gif(string path, Color color, int width, int height)
+        {
+            using (var bitmap = new Bitmap(width, height))
+            {
+                using (var g = Graphics.FromImage(bitmap)) g.Clear(color);
+                bitmap.Save(path, ImageFormat.Gif);
+            }
+            return path;
         }
 
         public static T Get<T>(object target, string field)

@@ -22,13 +22,7 @@ namespace OEM_KS98.Tests
         static string Gif(string name, Color color, int width, int height)
         {
             Directory.CreateDirectory(Dir);
-            string path = Path.Combine(Dir, name);
-            using (var bitmap = new Bitmap(width, height))
-            {
-                using (var g = Graphics.FromImage(bitmap)) g.Clear(color);
-                bitmap.Save(path, ImageFormat.Gif);
-            }
-            return path;
+            return Ui.Gif(Path.Combine(Dir, name), color, width, height);
         }
 
         static void Raise(Control control, string onMethod, EventArgs e)
