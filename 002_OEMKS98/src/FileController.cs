@@ -125,7 +125,7 @@ namespace OEM_KS98 {
                     imageBuffer = Statics.storeTransparentColorIndexInImageData(imageBuffer, transparentColorIndex);
                 }
 
-                Image img = Statics.byteArrayToImage(imageBuffer);
+                Image img = Statics.byteArrayToImage(imageBuffer) ?? Image.FromStream(new MemoryStream(imageBuffer));
 
                 return new ImageData(img, imageBuffer);
             } catch (Exception e) {

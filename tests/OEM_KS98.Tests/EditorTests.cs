@@ -229,6 +229,40 @@ namespace OEM_KS98.Tests
         }
 
         [Fact]
+        public void AFileThatIsNoImageIsReportedOnceByEachEditorAndChangesNothing()
+        {
+            using (var ui = new Ui())
+            using (var main = new SettingsMain())
+            {
+                File.WriteAllText(Temp("text.gif"), "no image");
+                var before = new[] { main.m_logoPath, main.m_startScreenPath, main.m_iconPaths[0, 0] };
+                main.LoadLogo(Temp("text.gif"));
+                main.LoadStartScreen(Temp("text.gif"));
+                Ui.Call(main, "LoadIcon", Temp("text.gif"), 0, 0);
+                Assert.Equal(3, ui.Messages.Skip(1).Count());
+                Assert.Equal(before, new[] { main.m_logoPath, main.m_startScreenPath, main.m_iconPaths[0, 0] });
+            }
+        }
+
+        // A logo or icon block too big shows its message and opens no export dialog.
+        [Fact]
+        public void ALogoOrIconsTooBigAreNotExported()
+        {
+            using (var ui = new Ui())
+            using (var main = new SettingsMain())
+            {
+                int dialogs = 0;
+                ui.Answer = form => { dialogs++; form.DialogResult = DialogResult.Cancel; };
+                main.m_logoData = new byte[3073];
+                main.m_iconsData[1, 3] = new byte[9900];
+                Ui.Call(main, "exportLogo");
+                Ui.Call(main, "exportIcon");
+                Assert.Equal(new[] { Resource1.IDS_ERROR_LOGO_TO_BIG, Resource1.IDS_ERROR_ICONS_TO_BIG }, ui.Messages.Skip(1));
+                Assert.Equal(2, dialogs);
+            }
+        }
+
+        [Fact]
         public void ExportBlocksHaveTheirLayouts()
         {
             using (var ui = new Ui())

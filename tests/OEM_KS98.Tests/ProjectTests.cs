@@ -122,6 +122,24 @@ namespace OEM_KS98.Tests
         }
 
         [Fact]
+        public void AnImageNamedInUpperCaseGifComesBackWithTheProject()
+        {
+            using (var ui = new Ui())
+            using (var main = new SettingsMain())
+            {
+                ui.Answer = form => form.DialogResult = DialogResult.No;
+                VUSER vuser = Prop<VUSER>(main, "m_VUSER");
+                vuser.fileManager.AddFileSpec(Spec("PUMP.GIF"));
+                vuser.getPages()[0].UpdateElementNameOFF(0, "PUMP.GIF");
+                Prop<FileController>(main, "m_FileController").SetProjectFilePath(Path.Combine(dir, "upper.O98"));
+                Ui.Call(main, "saveAll", false);
+                Click(main, "newToolStripMenuItem_Click");
+                Ui.Call(main, "loadAll", false, false);
+                Assert.Equal("PUMP.GIF", Prop<VUSER>(main, "m_VUSER").getPages()[0].Elements[0].NameOFF);
+            }
+        }
+
+        [Fact]
         public void SettingsTxtKeepsEveryColourAndFileName()
         {
             using (var ui = new Ui())

@@ -103,7 +103,7 @@ namespace OEM_KS98.src.Data
 
             foreach (FileSpec nextFileSpec in this.Files.Values)
             {
-                if (Path.GetExtension(nextFileSpec.Path).Equals(".gif") && File.Exists(nextFileSpec.Path))
+                if (Path.GetExtension(nextFileSpec.Path).Equals(".gif", StringComparison.OrdinalIgnoreCase) && File.Exists(nextFileSpec.Path))
                 {
                     tmpFiles.Add(nextFileSpec.Name, nextFileSpec);
                 }

@@ -1016,6 +1016,11 @@ namespace OEM_KS98.Views.Settings
 
         private void exportData(byte[] data, String type) 
         {
+            if (data == null)
+            {
+                return;
+            }
+
             var sfd = m_FileController.showExportFileDialog(type);
 
             if (sfd == null)
