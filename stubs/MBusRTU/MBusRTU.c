@@ -13,7 +13,9 @@
  * Device part: a plain controller at Modbus address 1. Register 0x1C reads
  * the device type 0xE6; register 31 switches the update mode (18005 on,
  * 17968 off); register 16383 is the update window into EEPROM and flash.
- * Its memory is static and lasts as long as the process.
+ * Its memory is static and lasts as long as the process. Flash starts erased
+ * (0xFF) and, as flash is, is erased before it is written: a flash write that
+ * reaches the start of a 4 KB sector first sets that whole sector to 0xFF.
  */
 #include <string.h>
 #include <pthread.h>
@@ -54,6 +56,7 @@
 #define EEPROM_SIZE 0x40000u     /* 0 .. 0x3FFFF: flags, logo, colours, icons */
 #define FLASH_BASE  0x14000000u
 #define FLASH_SIZE  0x300000u    /* start screen at 0x14100000, user pages at 0x14200000 */
+#define FLASH_SECTOR 0x1000u
 
 static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
 static int open_count[PORTS];
@@ -137,7 +140,7 @@ static int device_read(unsigned reg, unsigned words, unsigned char *data)
 /* Register write (function 16). Returns an exception code or 0. */
 static int device_write(unsigned reg, unsigned words, const unsigned char *data)
 {
-    unsigned long address, len;
+    unsigned long address, len, sector;
     unsigned char *mem;
     int mode;
 
@@ -173,6 +176,10 @@ static int device_write(unsigned reg, unsigned words, const unsigned char *data)
         return EX_ILLEGAL_DATA_VALUE;
     if (!memory_at(mode == MODE_FLASH_WRITE, address, len, &mem))
         return EX_ILLEGAL_DATA_ADDRESS;
+    if (mode == MODE_FLASH_WRITE)
+        for (sector = (address - FLASH_BASE + FLASH_SECTOR - 1) / FLASH_SECTOR * FLASH_SECTOR;
+             sector < address - FLASH_BASE + len; sector += FLASH_SECTOR)
+            memset(flash + sector, 0xFF, FLASH_SECTOR);
     memcpy(mem, data + 8, len);
     return 0;
 }

@@ -160,6 +160,29 @@ namespace OEM_KS98.Tests
                 Assert.Equal(new Size(9, 9), valve.Size);
         });
 
+        // Flash is erased before it is written: a shorter second write reads back as its own images only.
+        [Fact]
+        public void UserPageImagesWrittenAgainWithFewerReadBackAsTheFewer() => Run((ui, main) =>
+        {
+            main.m_mode = SettingsMain.MODE_VUSER;
+            var files = Files(main, "pump", "valve");
+            Download(main, "buttonDownloadVUSER");
+            files.SetFiles(files.GetFiles.Where(f => f.Key == "valve.gif").ToDictionary(f => f.Key, f => f.Value));
+            Download(main, "buttonDownloadVUSER");
+            files.SetFiles(new Dictionary<string, FileSpec>());
+            Read(main);
+            Assert.Equal(new[] { "valve.gif" }, Files(main).GetFiles.Keys);
+        });
+
+        [Fact]
+        public void IconsTooBigReportThatAndNoSuccess() => Run((ui, main) =>
+        {
+            main.m_mode = SettingsMain.MODE_ICONS;
+            main.m_iconsData[1, 3] = new byte[9900];
+            Download(main, "buttonDownloadIcons");
+            Assert.Equal(new[] { Resource1.IDS_ERROR_ICONS_TO_BIG }, ui.Messages.Skip(1));
+        });
+
         [Fact]
         public void WriteAllThenReadAllGivesTheSame() => Run((ui, main) =>
         {

@@ -727,6 +727,12 @@ namespace OEM_KS98.Views.Settings
                 if (!r.success)
                 {
                     showError(Statics.getErrorMessageFromCode(r.errorCode));
+                    return;
+                }
+
+                if (communicationType.Equals(CommunicationType.All))
+                {
+                    showInfo(Resource1.IDS_TRANSFER_DATA_SUCCESSFUL);
                 }
             }
             else
@@ -735,11 +741,6 @@ namespace OEM_KS98.Views.Settings
                 {
                     progressBarReadWrite.Hide();
                 }
-            }
-
-            if (communicationType.Equals(CommunicationType.All))
-            {
-                showInfo(Resource1.IDS_TRANSFER_DATA_SUCCESSFUL);
             }
         }
 
