@@ -125,7 +125,7 @@ namespace ModbusClient {
 			return response;
 		}
 		private WriteResponse WriteEEPROMOrFlashDataSingleMessage(int address, byte[] data, byte mode) {
-			byte[] senddata = new byte[8 + data.Length];
+			byte[] senddata = new byte[8 + data.Length + data.Length % 2];
 
 			senddata[1] = mode; // either EEPROM oder FLASH write
 			byte[] _address = BitConverter.GetBytes(address);
@@ -156,7 +156,8 @@ namespace ModbusClient {
 				} else {
 					Int16 responsedAddress = BitConverter.ToInt16(new byte[] { rdata[3], rdata[2] }, 0);
 					Int16 respondedWordsWritten = BitConverter.ToInt16(new byte[] { rdata[5], rdata[4] }, 0);
-					return new WriteResponse(rdata[0] == m_deviceAddress && rdata[1] == (short) Statics.ModbusFunc.WRITE_NWORDS && responsedAddress == wAddr && respondedWordsWritten == wordsToWrite, (short) Statics.ErrorCodes.WRITE_ERROR_UNEXPECTED_RESPONSE);
+					bool expected = rdata[0] == m_deviceAddress && rdata[1] == (short) Statics.ModbusFunc.WRITE_NWORDS && responsedAddress == wAddr && respondedWordsWritten == wordsToWrite;
+					return new WriteResponse(expected, (short) (expected ? Statics.ErrorCodes.SUCCESS : Statics.ErrorCodes.WRITE_ERROR_UNEXPECTED_RESPONSE));
 				}
 			} catch(Exception) {
 				return new WriteResponse(false, (short) Statics.ErrorCodes.WRITE_ERROR_FATAL);
