@@ -163,7 +163,6 @@ namespace OEM_KS98
             // Check for Start Screen.
             ReadResponse rrespond = client.ReadEEPROMData(46, 1);
             byte[] data = rrespond.data;
-            LogoType = data[0];
             if (!rrespond.success)
             {
                 if (!communicationType.Equals(CommunicationType.All))
@@ -172,6 +171,7 @@ namespace OEM_KS98
                 client.Close();
                 return rrespond;
             }
+            LogoType = data[0];
             //Prüfen ob JPG od GIF, oder ob gar nichts vorhanden
             if ((data[0] & 0x03) == 0) //No Start Screen.
             {
@@ -262,7 +262,7 @@ namespace OEM_KS98
             }
             if (data[0] == 0) //No Icons.
             {
-                if (communicationType.Equals(CommunicationType.All))
+                if (communicationType.Equals(CommunicationType.CloseClientDeactivateFU) || communicationType.Equals(CommunicationType.All))
                 {
                     //Deactivate the update mode.
                     WriteResponse wresponse = client.DeactivateFUMode();
@@ -430,6 +430,8 @@ namespace OEM_KS98
             {
                 client.DeactivateFUMode();
                 client.Close();
+                if (!communicationType.Equals(CommunicationType.All))
+                    sequenceTransferSuccess = false;
                 return wresponse;
             }
 
@@ -439,6 +441,8 @@ namespace OEM_KS98
             {
                 client.DeactivateFUMode();
                 client.Close();
+                if (!communicationType.Equals(CommunicationType.All))
+                    sequenceTransferSuccess = false;
                 return value;
             }
 
@@ -511,6 +515,8 @@ namespace OEM_KS98
             {
                 client.DeactivateFUMode();
                 client.Close();
+                if (!communicationType.Equals(CommunicationType.All))
+                    sequenceTransferSuccess = false;
                 return wresponse;
             }
             //Write the Image into the Flash.
@@ -527,6 +533,8 @@ namespace OEM_KS98
             {
                 client.DeactivateFUMode();
                 client.Close();
+                if (!communicationType.Equals(CommunicationType.All))
+                    sequenceTransferSuccess = false;
                 return value;
             }
 
@@ -572,6 +580,12 @@ namespace OEM_KS98
                 }
                 // Put the FU in the Modus Flash Update.
                 WriteResponse activateFUResponse = client.ActivateFUMode();
+                if (!activateFUResponse.success)
+                {
+                    sequenceTransferSuccess = false;
+                    client.Close();
+                    return activateFUResponse;
+                }
             }
 
             //Write the Image into the Flash.
@@ -579,6 +593,7 @@ namespace OEM_KS98
             if (!value.success)
             {
                 sequenceTransferSuccess = false;
+                client.DeactivateFUMode();
                 client.Close();
                 return value;
             }
@@ -621,6 +636,7 @@ namespace OEM_KS98
             Response response = setFlag(0x0F);
             if (!response.success)
             {
+                client.DeactivateFUMode();
                 client.Close();
                 return response;
             }
@@ -629,6 +645,7 @@ namespace OEM_KS98
             response = setFlag(0xF0);
             if (!response.success)
             {
+                client.DeactivateFUMode();
                 client.Close();
                 return response;
             }
@@ -637,6 +654,7 @@ namespace OEM_KS98
             response = client.WriteEEPROMData(54, new byte[1]);
             if (!response.success)
             {
+                client.DeactivateFUMode();
                 client.Close();
                 return response;
             }
@@ -645,6 +663,7 @@ namespace OEM_KS98
             WriteResponse wresponse = client.WriteEEPROMData(0x021800, colorData);
             if (!wresponse.success)
             {
+                client.DeactivateFUMode();
                 client.Close();
                 return wresponse;
             }

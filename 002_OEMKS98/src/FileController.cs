@@ -54,7 +54,7 @@ namespace OEM_KS98 {
             string directoryName = Path.GetDirectoryName(fileName);
             for (int i = 0; i < paraMeter.Length; i++) {
                 var param = paraMeter[i];
-                if (!param.StartsWith("[") && param.Length != 0) {
+                if (!param.StartsWith("[") && param.TrimEnd('\r').Length != 0) {
                     String[] items = param.Split('=');
                     items[1] = items[1].Replace("\r", String.Empty);
                     if (param.StartsWith("SET")) {
@@ -111,6 +111,8 @@ namespace OEM_KS98 {
 
             Image image = Statics.getImage(pixelIndices, transparentColorIndex, bitmap.PixelFormat, bitmap.Palette);
             image.Save(path);
+            image.Dispose();
+            bitmap.Dispose();
 
         } 
 
@@ -288,7 +290,7 @@ namespace OEM_KS98 {
         }
 
         public void ExtractToDirectory() {
-            if (Path.GetExtension(m_pathHandle.GetUserProject()).Equals(".O98")) {
+            if (Path.GetExtension(m_pathHandle.GetUserProject()).Equals(".O98", StringComparison.OrdinalIgnoreCase)) {
 
                 if (Directory.Exists(m_pathHandle.GetTemporaryProjectExportPath())) {
                     System.IO.Directory.Delete(m_pathHandle.GetTemporaryProjectExportPath(), true);

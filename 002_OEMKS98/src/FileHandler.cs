@@ -81,7 +81,7 @@ namespace OEM_KS98
             for (int i = 0; i < lines.Length; i++)
             {
                 string line = lines[i];
-                if (!line.StartsWith("[") && line.Length != 0)
+                if (!line.StartsWith("[") && line.TrimEnd('\r').Length != 0)
                 {
                     string[] contentLine = line.Split('=');
                     contentLine[1] = contentLine[1].Replace("\r", "");
@@ -160,9 +160,9 @@ namespace OEM_KS98
         public void saveImageWithPrepare(string path, ImageData imageData)
         {
             int transparentColorIndex = Statics.getTransparentColorIndex(imageData.imageData);
-            Bitmap imgBuffer = Statics.byteArrayToImage(imageData.imageData);
-            imgBuffer = Statics.getImage(Statics.getPixelIndices(imgBuffer), transparentColorIndex, imgBuffer.PixelFormat, imgBuffer.Palette);
-            imgBuffer.Save(path);
+            using (Bitmap decoded = Statics.byteArrayToImage(imageData.imageData))
+            using (Bitmap imgBuffer = Statics.getImage(Statics.getPixelIndices(decoded), transparentColorIndex, decoded.PixelFormat, decoded.Palette))
+                imgBuffer.Save(path);
         }
 
         public ImageData loadImageWithPrepare(string path)
@@ -225,6 +225,10 @@ namespace OEM_KS98
             catch (FileNotFoundException e)
             {
                 m_settingsMain.showError(String.Format(Resource1.IDS_ERROR_LOAD_FILE_NOT_FOUND_EXCEPTION, e.Message, path));
+            }
+            catch (ArgumentException e)
+            {
+                m_settingsMain.showError(string.Format(Resource1.IDS_ERROR_LOAD_ARGUMENT_EXCEPTION, e.Message, path));
             }
             return null;
         }

@@ -150,12 +150,12 @@ namespace OEM_KS98.Tests
         public void UserPageImagesWrittenByTheTabButtonReadBack() => Run((ui, main) =>
         {
             main.m_mode = SettingsMain.MODE_VUSER;
-            var files = Files(main, "pump", "valve");
+            var files = Files(main, "pump", "valve", "pump_on_the_left_tank");
             Download(main, "buttonDownloadVUSER");
             files.SetFiles(new Dictionary<string, FileSpec>());
             Read(main);
             files = Files(main);
-            Assert.Equal(new[] { "pump.gif", "valve.gif" }, files.GetFiles.Keys);
+            Assert.Equal(new[] { "pump.gif", "valve.gif", "pump_on_the_left.gif" }, files.GetFiles.Keys);
             using (var valve = new Bitmap(files.GetFiles["valve.gif"].Path))
                 Assert.Equal(new Size(9, 9), valve.Size);
         });
@@ -198,6 +198,24 @@ namespace OEM_KS98.Tests
             Assert.Equal(Color.Orange.ToArgb(), main.m_colors[3, 9].ToArgb());
             Assert.Equal(pixel, Pixel(main, "logo"));
             Assert.Equal(new[] { Done, Done }, ui.Messages.Skip(1));
+        });
+
+        // A failed read of the start screen flag is reported; a read of no icons that closes the
+        // transfer ends the update mode.
+        [Fact]
+        public void StartScreenReadFailureIsReportedAndAnEmptyIconReadEndsTheUpdateMode() => Run((ui, main) =>
+        {
+            Ui.Call(main, "readStartPic", CommunicationType.TransferOnly);
+            Assert.Equal(Statics.getErrorMessageFromCode(-6), ui.Messages.Last());
+
+            Menu(main, "resetDeviceToolStripMenuItem_Click");
+            Assert.True(main.m_tCom.readColorSets(CommunicationType.OpenClientActivateFU).success);
+            Assert.Equal(-600, main.m_tCom.readIcons(CommunicationType.CloseClientDeactivateFU).errorCode);
+            var client = new ModbusClientHandler();
+            client.setPort(4);
+            client.Open();
+            Assert.False(client.ReadEEPROMData(46, 1).success);
+            client.Close();
         });
 
         [Fact]
@@ -248,6 +266,11 @@ namespace OEM_KS98.Tests
             main.m_iconsData[1, 3] = new byte[9900];
             Assert.Null(Ui.Call(main, "getIconsBytes"));
             Assert.Equal(Resource1.IDS_ERROR_ICONS_TO_BIG, ui.Messages.Last());
+
+            // Past 32767 bytes the offsets no longer fit in 16 bits: refused the same way.
+            main.m_iconsData[0, 0] = new byte[40000];
+            Assert.Null(Ui.Call(main, "getIconsBytes"));
+            Assert.Equal(2, ui.Messages.Count(m => m == Resource1.IDS_ERROR_ICONS_TO_BIG));
         });
 
         // The image bytes, zero-padded to whole 128-byte blocks plus one block.

@@ -116,6 +116,9 @@ namespace OEM_KS98.Tests
                 Files(main).getAndSave(path, colours);
                 Assert.Equal(colours, Files(main).loadAndSetColors(path));
 
+                File.WriteAllText(path, "[COLORS]\r\n\r\nSET1=1,2,3;4,5,6\r\n");
+                Assert.Equal(Color.FromArgb(4, 5, 6), Files(main).loadAndSetColors(path)[0, 1]);
+
                 File.WriteAllText(path, "[COLORS]\nSET1=1,2,3;4,5,6\nCOLOUR=1,2,3\n");
                 Assert.Null(Files(main).loadAndSetColors(path));
                 Assert.Equal(Resource1.IDS_ERROR_LOAD_COLORS_SYNTAX, ui.Messages.Last());

@@ -60,7 +60,7 @@ namespace OEM_KS98.src.Controller
 
         internal void SetUserProjectFilePath(string filePath) 
         {
-            if (Path.GetExtension(filePath).Equals(".O98"))
+            if (Path.GetExtension(filePath).Equals(".O98", StringComparison.OrdinalIgnoreCase))
             {
                 UserProjectPathData.UserProjectRootDirPath = Path.GetDirectoryName(filePath);
                 UserProjectPathData.UserProjectSettingsFilePath = filePath;
@@ -75,7 +75,7 @@ namespace OEM_KS98.src.Controller
 
         public string CreateTemporarySavePath()
         {
-            var savingPath =  Path.Combine(Path.GetTempPath(), @"RENNEDOR Tools\OEM_KS98-2", GetUserProject());
+            var savingPath =  Path.Combine(Path.GetTempPath(), @"RENNEDOR Tools\OEM_KS98-2", Path.GetFileName(GetUserProject()));
             Directory.CreateDirectory(savingPath);
             return savingPath;
         }

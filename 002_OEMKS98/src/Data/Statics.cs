@@ -537,8 +537,9 @@ namespace OEM_KS98.Data
                     byteBuffer[((j * picData.Stride) + i)] = (byte)pixels[i, j];
             Marshal.Copy(byteBuffer, 0, picData.Scan0, byteBuffer.Length);
             bitmap.UnlockBits(picData);
-            bitmap = MakeTransparentGif(bitmap, transparentColorIndex);
-            return bitmap;
+            Bitmap transparentGif = MakeTransparentGif(bitmap, transparentColorIndex);
+            bitmap.Dispose();
+            return transparentGif;
         }
 
         public static int getTransparentColorIndex(byte[] imageData)
@@ -550,11 +551,12 @@ namespace OEM_KS98.Data
             Bitmap bitmap = new Bitmap(new MemoryStream(imageData));
             List<Color> paletteColors = bitmap.Palette.Entries.ToList();
             byte[] validColors = usedColorIndices(getPixelIndices(bitmap));
+            bitmap.Dispose();
             Array.Sort(validColors);
             for (transparentColorIndex = 0; transparentColorIndex < validColors.Length; transparentColorIndex++)
                 if (transparentColorIndex != validColors[transparentColorIndex])
                     return transparentColorIndex;
-            if(validColors.Length < 255)
+            if(validColors.Length < 256)
                 return validColors.Length; // if highest color is not used (which probably never happens!) use the highest index which is not used by any pixel.
 
             return -1;

@@ -236,11 +236,14 @@ namespace OEM_KS98.Data
                     {
                         if (element[Element.IndexNameON].Equals(entry.Key)
                             || element[Element.IndexNameOFF].Equals(entry.Key)
-                            || pageEntry.Value.BackgroundImageName.Equals(entry.Key)
                             )
                         {
                             isUsed = true;
                         }
+                    }
+                    if (pageEntry.Value.BackgroundImageName.Equals(entry.Key))
+                    {
+                        isUsed = true;
                     }
 
                 }

@@ -691,6 +691,7 @@ namespace OEM_KS98.Views.Settings
                 {
                     progressBarReadWrite.Hide();
                 }
+                return;
             }
 
             if (communicationType.Equals(CommunicationType.All))

@@ -46,11 +46,21 @@ namespace OEM_KS98.Views.Settings
             byte[] icon4_on_bytes = m_iconsData[0, 3];
             byte[] icon4_off_bytes = m_iconsData[1, 3];
 
+            // The end of the fourth off image equals the total image length plus the starting 2. A
+            // total that would run past the 9930-byte data area is refused here, before the offsets
+            // below are counted in 16 bits and before any copy into the data area.
+            if (2 + icon1_on_bytes.Length + icon1_off_bytes.Length + icon2_on_bytes.Length + icon2_off_bytes.Length
+                + icon3_on_bytes.Length + icon3_off_bytes.Length + icon4_on_bytes.Length + icon4_off_bytes.Length > 9930)
+            {
+                showError(Resource1.IDS_ERROR_ICONS_TO_BIG);
+                progressBarReadWrite.Hide();
+                return null;
+            }
+
             // Offsets are cumulative, starting at 2, and each adds the previous image's length in
             // the order icon1 on, icon1 off, icon2 on and so on; the ninth value marks the end of
             // the last image. Example: an on1 of 100 bytes and an off1 of 120 bytes give 2, 102
-            // and 222 for the first three. Convert.ToInt16 throws OverflowException if a running
-            // sum passes 32767, and that happens before the size check below runs.
+            // and 222 for the first three.
             Int16 icon1_On_start = 2;
             Int16 icon1_Off_start = Convert.ToInt16(icon1_On_start + icon1_on_bytes.Length);
             Int16 icon2_On_start = Convert.ToInt16(icon1_Off_start + icon1_off_bytes.Length);
@@ -74,15 +84,6 @@ namespace OEM_KS98.Views.Settings
             Buffer.BlockCopy(BitConverter.GetBytes(icon4_Off_start), 0, start_bytes, 14, 2);
             Buffer.BlockCopy(BitConverter.GetBytes(icon4_Off_end), 0, start_bytes, 16, 2);
 
-            // The end of the fourth off image equals the total image length plus the starting 2. A
-            // total that would run past the 9930-byte data area is refused here, before any copy
-            // into it.
-            if (icon4_Off_start + icon4_off_bytes.Length > 9930)
-            {
-                showError(Resource1.IDS_ERROR_ICONS_TO_BIG);
-                progressBarReadWrite.Hide();
-                return null;
-            }
             // Each image is copied at its offset minus 2, so the first image starts at index 0 of
             // the data area. Bytes after the last image stay zero.
             byte[] icons_bytes = new byte[9930];

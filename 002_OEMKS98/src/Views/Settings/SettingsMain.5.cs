@@ -696,11 +696,12 @@ namespace OEM_KS98.Views.Settings
                 {
                     int MaxByteBuffer = 16;
                     // Each character is cast to a byte, keeping only its low 8 bits, and a
-                    // terminating zero is appended. "pump_on" gives 8 bytes. A name of 16 or more
-                    // characters gives 17 or more bytes, which BlockCopy rejects with an
-                    // ArgumentException because the buffer holds only 16.
+                    // terminating zero is appended. "pump_on" gives 8 bytes. Only the first 16
+                    // bytes fit the buffer, so a name of 16 or more characters is cut to 16
+                    // characters without the zero; the reader ends the name there.
                     byte[] name = Path.GetFileNameWithoutExtension(currentPair.Value.Name)
                         .Concat("\0")
+                        .Take(MaxByteBuffer)
                         .ToArray()
                         .Select(c => (byte)c)
                         .ToArray();
