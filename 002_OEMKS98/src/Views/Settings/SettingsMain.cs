@@ -282,7 +282,7 @@ namespace OEM_KS98.Views.Settings
       if (args.Length > 1)
       {
         var path = args[1];
-        if (path.Contains(".O98"))
+        if (path.IndexOf(".O98", StringComparison.OrdinalIgnoreCase) >= 0)
         {
           if (File.Exists(path))
           {
