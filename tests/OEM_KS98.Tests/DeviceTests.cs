@@ -150,7 +150,8 @@ namespace OEM_KS98.Tests
         public void UserPageImagesWrittenByTheTabButtonReadBack() => Run((ui, main) =>
         {
             main.m_mode = SettingsMain.MODE_VUSER;
-            var files = Files(main, "pump", "valve", "pump_on_the_left_tank");
+            // Names are cut to 16 bytes on the device; two that share those read back as one.
+            var files = Files(main, "pump", "valve", "pump_on_the_left_tank", "pump_on_the_left_valve");
             Download(main, "buttonDownloadVUSER");
             files.SetFiles(new Dictionary<string, FileSpec>());
             Read(main);

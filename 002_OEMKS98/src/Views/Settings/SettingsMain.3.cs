@@ -526,7 +526,7 @@ namespace OEM_KS98.Views.Settings
                 fs.Path = path;
                 fs.UseType = "No";
 
-                fileDic.Add(filename, fs);
+                fileDic[filename] = fs;
             }
 
             if (communicationType.Equals(CommunicationType.CloseClientDeactivateFU) || communicationType.Equals(CommunicationType.All))
