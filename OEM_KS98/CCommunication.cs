@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using ModbusClient;
+using OEM_KS98.Data;
 using OEM_KS98.Views.Settings;
 
 namespace OEM_KS98
@@ -70,7 +71,7 @@ namespace OEM_KS98
             }
             
             // Check whether a Logo is loaded.
-            ReadResponse rrespond = client.ReadEEPROMData(46, 1);
+            ReadResponse rrespond = client.ReadEEPROMData(Statics.LOGO_START_SCREEN_FLAG_ADDRESS, 1);
             byte[] data = rrespond.data;
             if (!rrespond.success)
             {
@@ -86,7 +87,7 @@ namespace OEM_KS98
                 return rrespond;
             }
 
-            if ((data[0] & 0x20) == 0) //No Logo.
+            if ((data[0] & Statics.FLAG_LOGO_GIF_AVAILABLE) == 0) //No Logo.
             { 
                 if (communicationType.Equals(CommunicationType.CloseClientDeactivateFU) || communicationType.Equals(CommunicationType.All))
                 {
@@ -100,11 +101,10 @@ namespace OEM_KS98
                     // Close the TCP connection.
                     client.Close();
                 }
-                return new ReadResponse(false,null, -601);
+                return new ReadResponse(false,null, Statics.READ_ERROR_NO_LOGO_STORED);
             } 
             //Read the Logo in EEPROM.
-            rrespond = client.ReadEEPROMData(0x020000, 3072);
-            byte[] prefix = rrespond.data;
+            rrespond = client.ReadEEPROMData(Statics.LOGO_DATA_ADDRESS, Statics.TYP_KS98_2_LOGO_MAX_SIZE);
             if (!rrespond.success)
             {
                 if (communicationType.Equals(CommunicationType.CloseClientDeactivateFU) || communicationType.Equals(CommunicationType.All))
@@ -161,7 +161,7 @@ namespace OEM_KS98
             }
 
             // Check for Start Screen.
-            ReadResponse rrespond = client.ReadEEPROMData(46, 1);
+            ReadResponse rrespond = client.ReadEEPROMData(Statics.LOGO_START_SCREEN_FLAG_ADDRESS, 1);
             byte[] data = rrespond.data;
             if (!rrespond.success)
             {
@@ -188,10 +188,9 @@ namespace OEM_KS98
                     // Close the TCP Connection.
                     client.Close();
                 }
-                return new ReadResponse(false, null, -602);
+                return new ReadResponse(false, null, Statics.READ_ERROR_NO_START_SCREEN_STORED);
             }
-            rrespond = client.ReadFlashData(0x14100000, 124928);
-            byte[] prefix = rrespond.data;
+            rrespond = client.ReadFlashData(Statics.START_SCREEN_DATA_ADDRESS, Statics.TYP_KS98_2_START_SCREEN_MAX_SIZE);
             if (!rrespond.success)
             {
                 client.DeactivateFUMode();
@@ -243,7 +242,7 @@ namespace OEM_KS98
             }
             
             // Check icons.
-            ReadResponse rrespond = client.ReadEEPROMData(54, 1);
+            ReadResponse rrespond = client.ReadEEPROMData(Statics.ICONS_FLAG_ADDRESS, 1);
             byte[] data = rrespond.data;
             if (!rrespond.success)
             {
@@ -275,11 +274,10 @@ namespace OEM_KS98
                     client.Close();
                 }
 
-                return new ReadResponse(false,null, -600);
+                return new ReadResponse(false,null, Statics.READ_ERROR_NO_ICONS_STORED);
             }
             //Read the Icon data.
-            rrespond = client.ReadEEPROMData(0x218A4, 9948);
-            byte[] prefix = rrespond.data;
+            rrespond = client.ReadEEPROMData(Statics.ICONS_OFFSETS_ADDRESS, 9948);
             if (!rrespond.success)
             {
                 if (!communicationType.Equals(CommunicationType.All))
@@ -338,7 +336,7 @@ namespace OEM_KS98
             }
             
             //Read first 20 bytes of V-User images on FLASH. If a valid image exist, images can be read out
-            ReadResponse rrespond = client.ReadFlashData(0x14200000 + StartadressOffset, 20);
+            ReadResponse rrespond = client.ReadFlashData(Statics.START_VUSER_DATA_ADDRESS + StartadressOffset, Statics.TYP_KS98_2_VUSER_IMAGE_HEADER_SIZE);
             byte[] prefix = rrespond.data;
             if (!rrespond.success)
             {
@@ -353,14 +351,14 @@ namespace OEM_KS98
                     sequenceTransferSuccess = false;
                 return rrespond;
             }
-            long datalength = BitConverter.ToInt32(prefix, 16);
+            long datalength = BitConverter.ToInt32(prefix, Statics.TYP_KS98_2_VUSER_IMAGE_NAME_SIZE);
             if ((prefix[0x01] == 0xFF) && (prefix[0x02] == 0xFF) && (prefix[0x03] == 0xFF) || datalength == 0)
             { //No V-User Image.
-                rrespond.errorCode = -603;
+                rrespond.errorCode = Statics.READ_ERROR_NO_FURTHER_IMAGES;
             }
             else
             {
-                rrespond = client.ReadFlashData(0x14200000 + StartadressOffset, (int)datalength);
+                rrespond = client.ReadFlashData(Statics.START_VUSER_DATA_ADDRESS + StartadressOffset, (int)datalength);
             }
             if (!rrespond.success)
             {
@@ -395,7 +393,7 @@ namespace OEM_KS98
         //Write Image LOGO
         public Response writeLogo(byte[] bData, CommunicationType communicationType)
         {
-            return writeImageData(bData, 0x020000, false, 0xF0, 0x60, communicationType);
+            return writeImageData(bData, Statics.LOGO_DATA_ADDRESS, false, Statics.FLAG_LOGO_STANDARD, 0x60, communicationType);
         }
 
         //Write Image Icons
@@ -425,7 +423,7 @@ namespace OEM_KS98
             }
             
             //Set Icons to invalid.
-            Response wresponse = client.WriteEEPROMData(54, new byte[1]);
+            Response wresponse = client.WriteEEPROMData(Statics.ICONS_FLAG_ADDRESS, new byte[1]);
             if (!wresponse.success)
             {
                 client.DeactivateFUMode();
@@ -436,7 +434,7 @@ namespace OEM_KS98
             }
 
             //Write the Icons into the EEPROM.
-            WriteResponse value = client.WriteEEPROMData(137380, bData);
+            WriteResponse value = client.WriteEEPROMData(Statics.ICONS_OFFSETS_ADDRESS, bData);
             if (!value.success)
             {
                 client.DeactivateFUMode();
@@ -447,7 +445,7 @@ namespace OEM_KS98
             }
 
             //Set Icons to valid.
-            wresponse = client.WriteEEPROMData(54, new byte[1] { 1 });
+            wresponse = client.WriteEEPROMData(Statics.ICONS_FLAG_ADDRESS, new byte[1] { 1 });
             if (!wresponse.success)
             {
                 client.DeactivateFUMode();
@@ -476,12 +474,12 @@ namespace OEM_KS98
 
         public Response writeJPGStartScreen(byte[] bData, CommunicationType communicationType)
         {
-            return writeImageData(bData, 0x14100000, true, 0x0f, 0x05, communicationType);
+            return writeImageData(bData, Statics.START_SCREEN_DATA_ADDRESS, true, Statics.FLAG_START_SCREEN_STANDARD, 0x05, communicationType);
         }
 
         public Response writeGIFStartScreen(byte[] bData, CommunicationType communicationType)
         {
-            return writeImageData(bData, 0x14100000, true, 0x0f, 0x06, communicationType);
+            return writeImageData(bData, Statics.START_SCREEN_DATA_ADDRESS, true, Statics.FLAG_START_SCREEN_STANDARD, 0x06, communicationType);
         }
 
         private Response writeImageData(byte[] bData, int sOffset, bool writeFlash, byte flagsToReset, byte flagsToSet, CommunicationType communicationType)
@@ -633,7 +631,7 @@ namespace OEM_KS98
             }
             
             //Reset startscreen Flags
-            Response response = setFlag(0x0F);
+            Response response = setFlag(Statics.FLAG_START_SCREEN_STANDARD);
             if (!response.success)
             {
                 client.DeactivateFUMode();
@@ -642,7 +640,7 @@ namespace OEM_KS98
             }
             
             //Reset Logos Flags
-            response = setFlag(0xF0);
+            response = setFlag(Statics.FLAG_LOGO_STANDARD);
             if (!response.success)
             {
                 client.DeactivateFUMode();
@@ -651,7 +649,7 @@ namespace OEM_KS98
             }
 
             //Reset Icons Flags
-            response = client.WriteEEPROMData(54, new byte[1]);
+            response = client.WriteEEPROMData(Statics.ICONS_FLAG_ADDRESS, new byte[1]);
             if (!response.success)
             {
                 client.DeactivateFUMode();
@@ -660,7 +658,7 @@ namespace OEM_KS98
             }
 
             //Write Color Sets
-            WriteResponse wresponse = client.WriteEEPROMData(0x021800, colorData);
+            WriteResponse wresponse = client.WriteEEPROMData(Statics.COLOR_ADDRESS, colorData);
             if (!wresponse.success)
             {
                 client.DeactivateFUMode();
@@ -681,7 +679,7 @@ namespace OEM_KS98
 
         private Response setFlag(byte flagToSet)
         {
-            ReadResponse rrespond = client.ReadEEPROMData(46, 1);
+            ReadResponse rrespond = client.ReadEEPROMData(Statics.LOGO_START_SCREEN_FLAG_ADDRESS, 1);
             byte[] data = rrespond.data;
             if (!rrespond.success)
             {
@@ -692,7 +690,7 @@ namespace OEM_KS98
             byte[] newflag = new byte[1];
 
             // Set the flag for the logo.
-            if (flagToSet == 0xf0)
+            if (flagToSet == Statics.FLAG_LOGO_STANDARD)
             {
                 BitArray temp = new BitArray(data);
                 temp[4] = false;
@@ -701,7 +699,7 @@ namespace OEM_KS98
                 temp[7] = false;
                 temp.CopyTo(newflag, 0);
             }
-            else if (flagToSet == 0x0f)
+            else if (flagToSet == Statics.FLAG_START_SCREEN_STANDARD)
             {
                 BitArray temp = new BitArray(data);
                 temp[0] = false;
@@ -714,7 +712,7 @@ namespace OEM_KS98
             {
                 newflag[0] = Convert.ToByte(data[0] | flagToSet);
             }
-            return client.WriteEEPROMData(46, newflag);
+            return client.WriteEEPROMData(Statics.LOGO_START_SCREEN_FLAG_ADDRESS, newflag);
         }
 
         //Read Color Sets functionality
@@ -740,7 +738,7 @@ namespace OEM_KS98
             }
 
             // Check ColorSets adress.
-            ReadResponse rrespond = client.ReadEEPROMData(0x21800, 164);
+            ReadResponse rrespond = client.ReadEEPROMData(Statics.COLOR_ADDRESS, Statics.TYP_KS98_2_COLOR_DATA_SIZE);
             byte[] data = rrespond.data;
             if (!rrespond.success)
             {
@@ -792,7 +790,7 @@ namespace OEM_KS98
             }
 
             //Write Color Sets
-            WriteResponse wresponse = client.WriteEEPROMData(0x21800, bData);
+            WriteResponse wresponse = client.WriteEEPROMData(Statics.COLOR_ADDRESS, bData);
             if (!wresponse.success)
             {
                 client.Close();
@@ -825,7 +823,7 @@ namespace OEM_KS98
                 client.Close();
                 return openResponse.errorCode;
             }
-            short devicenb = client.ReadShort(0x1C);
+            short devicenb = client.ReadShort(Statics.DEVICE_ID_ADDRESS);
             client.Close();
             return devicenb;
         }

@@ -301,7 +301,7 @@ namespace OEM_KS98 {
 
         public void ClearTemoraryDirectory() {
             DeleteDirectoryIfExist(
-            Path.Combine(Path.GetTempPath(), "RENNEDOR Tools\\OEM_KS98-2")
+            Path.Combine(Path.GetTempPath(), Statics.DEFAULT_RENNEDOR_TOOLS_OEM_PATH)
             );
         }
 

@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using ModbusClient;
 using Newtonsoft.Json;
 using OEM_KS98.Data;
+using OEM_KS98.src.Model.Data;
 using OEM_KS98.Properties;
 using OEM_KS98.Views.Popups;
 
@@ -41,7 +42,7 @@ namespace OEM_KS98.Views.Settings
             else LoadStartScreen(m_startScreenPath);
 
             switch (m_selectedIconState) {
-                case 0:
+                case (int)ICON_STATE.ON:
                     icon1_on.Show();
                     icon2_on.Show();
                     icon3_on.Show();
@@ -51,7 +52,7 @@ namespace OEM_KS98.Views.Settings
                     icon3_off.Hide();
                     icon4_off.Hide();
                     break;
-                case 1:
+                case (int)ICON_STATE.OFF:
                     icon1_on.Hide();
                     icon2_on.Hide();
                     icon3_on.Hide();
@@ -89,7 +90,7 @@ namespace OEM_KS98.Views.Settings
         private void ChangeMode() {
             ResetAllDisplayLayouts();
             switch (m_mode) {
-                case 0:
+                case MODE_COLORS:
                     panelColorMain.Show();
                     headerLineBackground.Show();
                     mainAreaBackground.Show();
@@ -99,7 +100,7 @@ namespace OEM_KS98.Views.Settings
                     writeColorsToolStripMenuItem.Text = Resource1.IDS_COMMUNICATION_WRITE_COLORS;
                     exportColorsToolStripMenuItem.Text = Resource1.IDS_FILE_EXPORT_COLOR;
                     break;
-                case 1:
+                case MODE_LOGO:
                     panelColorMain.Show();
                     headerLineBackground.Show();
                     mainAreaBackground.Show();
@@ -109,7 +110,7 @@ namespace OEM_KS98.Views.Settings
                     writeColorsToolStripMenuItem.Text = Resource1.IDS_COMMUNICATION_WRITE_LOGO;
                     exportColorsToolStripMenuItem.Text = Resource1.IDS_FILE_EXPORT_LOGO;
                     break;
-                case 2:
+                case MODE_START_SCREEN:
                     pictureBoxStartScreen.Show();
                     loadColorsToolStripMenuItem.Text = Resource1.IDS_FILE_LOAD_START_SCREEN;
                     saveColorsToolStripMenuItem.Text = Resource1.IDS_FILE_SAVE_START_SCREEN;
@@ -117,7 +118,7 @@ namespace OEM_KS98.Views.Settings
                     writeColorsToolStripMenuItem.Text = Resource1.IDS_COMMUNICATION_WRITE_START_SCREEN;
                     exportColorsToolStripMenuItem.Text = Resource1.IDS_FILE_EXPORT_START_SCREEN;
                     break;
-                case 3:
+                case MODE_ICONS:
                     panelColorMain.Show();
                     headerLineBackground.Show();
                     mainAreaBackground.Show();
@@ -127,7 +128,7 @@ namespace OEM_KS98.Views.Settings
                     writeColorsToolStripMenuItem.Text = Resource1.IDS_COMMUNICATION_WRITE_ICONS;
                     exportColorsToolStripMenuItem.Text = Resource1.IDS_FILE_EXPORT_ICONS;
                     break;
-                case 4:
+                case MODE_VUSER:
                     VUSERPanel.Show();
                     readColorsToolStripMenuItem.Text = Resource1.IDS_COMMUNICATION_READ_VUSER_IMAGES;
                     writeColorsToolStripMenuItem.Text = Resource1.IDS_COMMUNICATION_WRITE_VUSER_IMAGES;
@@ -207,7 +208,7 @@ namespace OEM_KS98.Views.Settings
             string mode = m_VUSER.GetCurrentPage().RadioState;
             int visibleIndex = mode.Equals("ColStateOn") ? 1 : 0;
             int invisibleIndex = mode.Equals("ColStateOn") ? 0 : 1;
-            for (int i = 0; i < 16; i++) {
+            for (int i = 0; i < Page.ImageTableMaxRow; i++) {
                 PictureBox pbVisible = m_VUSER.GetCurrentPage().GetPictureBox(i, visibleIndex);
                 if (pbVisible != null) {
                     pbVisible.Visible = true;
@@ -310,15 +311,15 @@ namespace OEM_KS98.Views.Settings
             switch (m_mode) {
                 default:
                     break;
-                case 3:
+                case MODE_ICONS:
                     path_label_icon.Text = preparePath(Resource1.PATH + m_iconPaths[m_selectedIconState, m_selectedIcon]);
                     image_preview_icon.Image = getIcon();
                     break;
-                case 1:
+                case MODE_LOGO:
                     path_label_logo.Text = preparePath(Resource1.PATH + m_logoPath);
                     image_preview_logo.Image = logo.Image;
                     break;
-                case 2:
+                case MODE_START_SCREEN:
                     path_label_start_screen.Text = preparePath(Resource1.PATH + m_startScreenPath);
                     break;
             }
@@ -426,7 +427,7 @@ namespace OEM_KS98.Views.Settings
 
         private void btn_reset_to_default_Click(object sender, EventArgs e) {
             switch (m_mode) {
-                case 0:
+                case MODE_COLORS:
                     setColorsDefault(m_currentSelectedColorSet, m_currentSelectedColorArea);
 
                     updateAreas();
@@ -434,18 +435,18 @@ namespace OEM_KS98.Views.Settings
 
                     m_userChangesColors[m_currentSelectedColorSet, m_currentSelectedColorArea] = false;
                     break;
-                case 1:
-                    m_logoPath = @"Resources\DefaultRENNEDORLogoWithTransparency.gif";
+                case MODE_LOGO:
+                    m_logoPath = Statics.DEFAULT_LOGO_PATH;
                     logo.Image = m_defaultLogo;
                     m_logoData = Statics.imageToByteArray(logo.Image);
                     m_userChangesLogo = false;
                     break;
-                case 2:
-                    m_startScreenPath = @"Resources\Rennedor_Logo_320x240.jpg";
+                case MODE_START_SCREEN:
+                    m_startScreenPath = Statics.DEFAULT_START_SCREEN_PATH;
                     pictureBoxStartScreen.Image = m_defaultStartScreen;
                     m_userChangesStartScreen = false;
                     break;
-                case 3:
+                case MODE_ICONS:
                     m_iconPaths[m_selectedIconState, m_selectedIcon] = m_defaultIconPaths[m_selectedIconState, m_selectedIcon];
                     setIcon((Bitmap)m_defaultIcons[m_selectedIconState, m_selectedIcon]);
                     m_iconsData[m_selectedIconState, m_selectedIcon] = Statics.imageToByteArray(getIcon());
@@ -457,7 +458,7 @@ namespace OEM_KS98.Views.Settings
         }
 
         private void btn_prepare_transparency_Click(object sender, EventArgs e) {
-            if (m_mode == 1) {
+            if (m_mode == MODE_LOGO) {
                 Transparency trans = new Transparency();
                 trans.setPrepareImage(new ImageData(logo.Image, m_logoData));
                 if (trans.ShowDialog(this) == DialogResult.OK) {
@@ -468,7 +469,7 @@ namespace OEM_KS98.Views.Settings
                     m_userChangesLogo = true;
                 }
             }
-            else if (m_mode == 3) {
+            else if (m_mode == MODE_ICONS) {
                 Transparency trans = new Transparency();
                 trans.setPrepareImage(new ImageData(getIcon(), m_iconsData[m_selectedIconState, m_selectedIcon]));
                 if (trans.ShowDialog(this) == DialogResult.OK) {
@@ -612,13 +613,13 @@ namespace OEM_KS98.Views.Settings
 
             if (dataBuffer != null) {
                 if (metadata == 0x00) { // !GIF
-                    showError(Statics.getErrorMessageFromCode(-602));
+                    showError(Statics.getErrorMessageFromCode(Statics.READ_ERROR_NO_START_SCREEN_STORED));
                     return;
                 }
 
                 string tempPath = m_FileController.GetTemporaryProjectExportDir();
                 Directory.CreateDirectory(tempPath);
-                if ((metadata & 0x02) == 0x02) {
+                if ((metadata & Statics.FLAG_START_SCREEN_GIF_AVAILABLE) == Statics.FLAG_START_SCREEN_GIF_AVAILABLE) {
                     //GIF
                     //Wert: auf Bildgröße abschneiden!!
 

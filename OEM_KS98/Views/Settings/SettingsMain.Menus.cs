@@ -50,7 +50,7 @@ namespace OEM_KS98.Views.Settings
             // total that would run past the 9930-byte data area is refused here, before the offsets
             // below are counted in 16 bits and before any copy into the data area.
             if (2 + icon1_on_bytes.Length + icon1_off_bytes.Length + icon2_on_bytes.Length + icon2_off_bytes.Length
-                + icon3_on_bytes.Length + icon3_off_bytes.Length + icon4_on_bytes.Length + icon4_off_bytes.Length > 9930)
+                + icon3_on_bytes.Length + icon3_off_bytes.Length + icon4_on_bytes.Length + icon4_off_bytes.Length > Statics.TYP_KS98_2_ICONS_MAX_SIZE)
             {
                 showError(Resource1.IDS_ERROR_ICONS_TO_BIG);
                 progressBarReadWrite.Hide();
@@ -73,7 +73,7 @@ namespace OEM_KS98.Views.Settings
 
             // Each offset is written as two bytes in BitConverter's machine byte order, at
             // position twice its index, so nine offsets fill exactly 18 bytes.
-            byte[] start_bytes = new byte[18];
+            byte[] start_bytes = new byte[Statics.TYP_KS98_2_ICONS_OFFSETS_SIZE];
             Buffer.BlockCopy(BitConverter.GetBytes(icon1_On_start), 0, start_bytes, 0, 2);
             Buffer.BlockCopy(BitConverter.GetBytes(icon1_Off_start), 0, start_bytes, 2, 2);
             Buffer.BlockCopy(BitConverter.GetBytes(icon2_On_start), 0, start_bytes, 4, 2);
@@ -86,7 +86,7 @@ namespace OEM_KS98.Views.Settings
 
             // Each image is copied at its offset minus 2, so the first image starts at index 0 of
             // the data area. Bytes after the last image stay zero.
-            byte[] icons_bytes = new byte[9930];
+            byte[] icons_bytes = new byte[Statics.TYP_KS98_2_ICONS_MAX_SIZE];
             Buffer.BlockCopy(icon1_on_bytes, 0, icons_bytes, icon1_On_start - 2, icon1_on_bytes.Length);
             Buffer.BlockCopy(icon1_off_bytes, 0, icons_bytes, icon1_Off_start - 2, icon1_off_bytes.Length);
             Buffer.BlockCopy(icon2_on_bytes, 0, icons_bytes, icon2_On_start - 2, icon2_on_bytes.Length);
@@ -99,8 +99,8 @@ namespace OEM_KS98.Views.Settings
             // The header fills bytes 0 to 17 and the whole data area follows at 18, so the length
             // is 9948 no matter how much of the data area the images use.
             byte[] result = new byte[9948];
-            Buffer.BlockCopy(start_bytes, 0, result, 0, 18);
-            Buffer.BlockCopy(icons_bytes, 0, result, 18, 9930);
+            Buffer.BlockCopy(start_bytes, 0, result, 0, Statics.TYP_KS98_2_ICONS_OFFSETS_SIZE);
+            Buffer.BlockCopy(icons_bytes, 0, result, Statics.TYP_KS98_2_ICONS_OFFSETS_SIZE, Statics.TYP_KS98_2_ICONS_MAX_SIZE);
             return result;
         }
 
@@ -582,7 +582,7 @@ namespace OEM_KS98.Views.Settings
             m_VUSER.JSONStringToPages(VUserPagesDataPath);
             // Requires getPages to return at least ten pages. Each element row holds the 1-based
             // position, the image id, the background id, then x and y, at indexes 0 to 4.
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < VUSER.PageSize; i++)
             {
                 Page page = m_VUSER.getPages()[i];
                 foreach (string[] s in page.GetElementsAsStrList())
@@ -929,20 +929,20 @@ namespace OEM_KS98.Views.Settings
         {
             // The culture name is stored in the settings before ChangeLanguageTo, because that
             // method saves the settings.
-            Properties.Settings.Default.SelectedLanguage = "de-DE";
-            ChangeLanguageTo("de-DE");
+            Properties.Settings.Default.SelectedLanguage = Statics.LANG_GERMAN;
+            ChangeLanguageTo(Statics.LANG_GERMAN);
         }
 
         private void englishToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            Properties.Settings.Default.SelectedLanguage = "en-US";
-            ChangeLanguageTo("en-US");
+            Properties.Settings.Default.SelectedLanguage = Statics.LANG_ENGLISH;
+            ChangeLanguageTo(Statics.LANG_ENGLISH);
         }
 
         private void frenchToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            Properties.Settings.Default.SelectedLanguage = "fr-FR";
-            ChangeLanguageTo("fr-FR");
+            Properties.Settings.Default.SelectedLanguage = Statics.LANG_FRANCE;
+            ChangeLanguageTo(Statics.LANG_FRANCE);
         }
 
         private void readAllToolStripMenuItem_Click(object sender, EventArgs e)

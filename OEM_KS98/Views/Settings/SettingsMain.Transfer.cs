@@ -63,9 +63,9 @@ namespace OEM_KS98.Views.Settings
                 return;
             }
 
-            if (i1Length > 9930 - i1Start)
+            if (i1Length > Statics.TYP_KS98_2_ICONS_MAX_SIZE - i1Start)
             {
-                showError(String.Format(Resource1.IDS_ERROR_READ_ICONS_OFFSETS_SIZE, Resource1.ICON_ON, 1, i1Length, 9930 - i1Start));
+                showError(String.Format(Resource1.IDS_ERROR_READ_ICONS_OFFSETS_SIZE, Resource1.ICON_ON, 1, i1Length, Statics.TYP_KS98_2_ICONS_MAX_SIZE - i1Start));
                 return;
             }
 
@@ -82,9 +82,9 @@ namespace OEM_KS98.Views.Settings
                 return;
             }
 
-            if (i5Length > 9930 - i1End)
+            if (i5Length > Statics.TYP_KS98_2_ICONS_MAX_SIZE - i1End)
             {
-                showError(String.Format(Resource1.IDS_ERROR_READ_ICONS_OFFSETS_SIZE, Resource1.ICON_OFF, 1, i5Length, 9930 - i1End));
+                showError(String.Format(Resource1.IDS_ERROR_READ_ICONS_OFFSETS_SIZE, Resource1.ICON_OFF, 1, i5Length, Statics.TYP_KS98_2_ICONS_MAX_SIZE - i1End));
                 return;
             }
 
@@ -102,9 +102,9 @@ namespace OEM_KS98.Views.Settings
                 return;
             }
 
-            if (i2Length > 9930 - i2Start)
+            if (i2Length > Statics.TYP_KS98_2_ICONS_MAX_SIZE - i2Start)
             {
-                showError(String.Format(Resource1.IDS_ERROR_READ_ICONS_OFFSETS_SIZE, Resource1.ICON_ON, 2, i2Length, 9930 - i2Start));
+                showError(String.Format(Resource1.IDS_ERROR_READ_ICONS_OFFSETS_SIZE, Resource1.ICON_ON, 2, i2Length, Statics.TYP_KS98_2_ICONS_MAX_SIZE - i2Start));
                 return;
             }
 
@@ -121,9 +121,9 @@ namespace OEM_KS98.Views.Settings
                 return;
             }
 
-            if (i6Length > 9930 - i2End)
+            if (i6Length > Statics.TYP_KS98_2_ICONS_MAX_SIZE - i2End)
             {
-                showError(String.Format(Resource1.IDS_ERROR_READ_ICONS_OFFSETS_SIZE, Resource1.ICON_OFF, 2, i6Length, 9930 - i2End));
+                showError(String.Format(Resource1.IDS_ERROR_READ_ICONS_OFFSETS_SIZE, Resource1.ICON_OFF, 2, i6Length, Statics.TYP_KS98_2_ICONS_MAX_SIZE - i2End));
                 return;
             }
 
@@ -141,9 +141,9 @@ namespace OEM_KS98.Views.Settings
                 return;
             }
 
-            if (i3Length > 9930 - i3Start)
+            if (i3Length > Statics.TYP_KS98_2_ICONS_MAX_SIZE - i3Start)
             {
-                showError(String.Format(Resource1.IDS_ERROR_READ_ICONS_OFFSETS_SIZE, Resource1.ICON_ON, 3, i3Length, 9930 - i3Start));
+                showError(String.Format(Resource1.IDS_ERROR_READ_ICONS_OFFSETS_SIZE, Resource1.ICON_ON, 3, i3Length, Statics.TYP_KS98_2_ICONS_MAX_SIZE - i3Start));
                 return;
             }
 
@@ -160,9 +160,9 @@ namespace OEM_KS98.Views.Settings
                 return;
             }
 
-            if (i7Length > 9930 - i3End)
+            if (i7Length > Statics.TYP_KS98_2_ICONS_MAX_SIZE - i3End)
             {
-                showError(String.Format(Resource1.IDS_ERROR_READ_ICONS_OFFSETS_SIZE, Resource1.ICON_OFF, 3, i7Length, 9930 - i3End));
+                showError(String.Format(Resource1.IDS_ERROR_READ_ICONS_OFFSETS_SIZE, Resource1.ICON_OFF, 3, i7Length, Statics.TYP_KS98_2_ICONS_MAX_SIZE - i3End));
                 return;
             }
 
@@ -180,9 +180,9 @@ namespace OEM_KS98.Views.Settings
                 return;
             }
 
-            if (i4Length > 9930 - i4Start)
+            if (i4Length > Statics.TYP_KS98_2_ICONS_MAX_SIZE - i4Start)
             {
-                showError(String.Format(Resource1.IDS_ERROR_READ_ICONS_OFFSETS_SIZE, Resource1.ICON_ON, 4, i4Length, 9930 - i4Start));
+                showError(String.Format(Resource1.IDS_ERROR_READ_ICONS_OFFSETS_SIZE, Resource1.ICON_ON, 4, i4Length, Statics.TYP_KS98_2_ICONS_MAX_SIZE - i4Start));
                 return;
             }
 
@@ -199,9 +199,9 @@ namespace OEM_KS98.Views.Settings
                 return;
             }
 
-            if (i8Length > 9930 - i4End)
+            if (i8Length > Statics.TYP_KS98_2_ICONS_MAX_SIZE - i4End)
             {
-                showError(String.Format(Resource1.IDS_ERROR_READ_ICONS_OFFSETS_SIZE, Resource1.ICON_OFF, 4, i8Length, 9930 - i4End));
+                showError(String.Format(Resource1.IDS_ERROR_READ_ICONS_OFFSETS_SIZE, Resource1.ICON_OFF, 4, i8Length, Statics.TYP_KS98_2_ICONS_MAX_SIZE - i4End));
                 return;
             }
 
@@ -465,7 +465,7 @@ namespace OEM_KS98.Views.Settings
             r.success = true;
 
             //Hardwarelimit 512KB
-            while (r.success && bytes < 524288)
+            while (r.success && bytes < Statics.SIZE_OF_VUSER_DATA)
             {
                 images++;
                 string str = Resource1.IDS_MSG_PROGRESS_READ_VUSER_DATA.Insert(Resource1.IDS_MSG_PROGRESS_READ_VUSER_DATA.Length, string.Format("{0}", images));
@@ -487,7 +487,7 @@ namespace OEM_KS98.Views.Settings
                     r = m_tCom.FU_readVuserImages(CommunicationType.TransferOnly, (int)bytes);
                 }
 
-                if (r.errorCode.Equals(-603))
+                if (r.errorCode.Equals(Statics.READ_ERROR_NO_FURTHER_IMAGES))
                 {
                     break;
                 }
@@ -500,14 +500,14 @@ namespace OEM_KS98.Views.Settings
                     return;
                 }
 
-                byte[] data_filename = new byte[17];
-                byte[] bytes_new = new byte[4];
-                Buffer.BlockCopy(r.data, 0, data_filename, 0, 16);
-                Buffer.BlockCopy(r.data, 16, bytes_new, 0, 4);
+                byte[] data_filename = new byte[Statics.TYP_KS98_2_VUSER_IMAGE_NAME_SIZE + 1];
+                byte[] bytes_new = new byte[Statics.TYP_KS98_2_VUSER_IMAGE_OFFSET_SIZE];
+                Buffer.BlockCopy(r.data, 0, data_filename, 0, Statics.TYP_KS98_2_VUSER_IMAGE_NAME_SIZE);
+                Buffer.BlockCopy(r.data, Statics.TYP_KS98_2_VUSER_IMAGE_NAME_SIZE, bytes_new, 0, Statics.TYP_KS98_2_VUSER_IMAGE_OFFSET_SIZE);
 
                 long bytesNEW = BitConverter.ToInt32(bytes_new, 0);
-                byte[] content = new byte[bytesNEW - 20];
-                Buffer.BlockCopy(r.data, 20, content, 0, (int)bytesNEW - 20);
+                byte[] content = new byte[bytesNEW - Statics.TYP_KS98_2_VUSER_IMAGE_HEADER_SIZE];
+                Buffer.BlockCopy(r.data, Statics.TYP_KS98_2_VUSER_IMAGE_HEADER_SIZE, content, 0, (int)bytesNEW - Statics.TYP_KS98_2_VUSER_IMAGE_HEADER_SIZE);
                 bytes += bytesNEW;
 
                 string filename = Encoding.UTF7.GetString(data_filename).Trim('\0');
@@ -819,7 +819,7 @@ namespace OEM_KS98.Views.Settings
             
             if (imageData != null)
             {
-                if (imageData.image.Width != 96 || imageData.image.Height != 32)
+                if (imageData.image.Width != Statics.TYP_KS98_2_LOGO_WIDTH || imageData.image.Height != Statics.TYP_KS98_2_LOGO_HEIGHT)
                 {
                     showError(Resource1.IDS_ERROR_LOGO_DIMENSION);
                 }
@@ -862,7 +862,7 @@ namespace OEM_KS98.Views.Settings
 
             if (image != null)
             {
-                if (image.Width != 320 || image.Height != 240)
+                if (image.Width != Statics.TYP_KS98_2_START_SCREEN_WIDTH || image.Height != Statics.TYP_KS98_2_START_SCREEN_HEIGHT)
                 {
                     showError(Resource1.IDS_ERROR_START_SCREEN_DIMENSION);
                 }
@@ -903,7 +903,7 @@ namespace OEM_KS98.Views.Settings
             if (imageData != null)
             {
                 //if not valid return
-                if (imageData.image.Width != 32 || imageData.image.Height != 32)
+                if (imageData.image.Width != Statics.TYP_KS98_2_ICON_WIDTH || imageData.image.Height != Statics.TYP_KS98_2_ICON_HEIGHT)
                 {
                     showError(Resource1.IDS_ERROR_ICON_DIMENSION);
                 }
@@ -1081,7 +1081,7 @@ namespace OEM_KS98.Views.Settings
             byte[] content = m_logoData;
 
             //ckeck length max 3072 Bytes
-            if (content.Length > 3072)
+            if (content.Length > Statics.TYP_KS98_2_LOGO_MAX_SIZE)
             {
                 showError(Resource1.IDS_ERROR_LOGO_TO_BIG);
                 progressBarReadWrite.Hide();
@@ -1090,7 +1090,7 @@ namespace OEM_KS98.Views.Settings
             else
             {
                 //complete data to 3072 Bytes
-                byte[] sendContent = new byte[3072];
+                byte[] sendContent = new byte[Statics.TYP_KS98_2_LOGO_MAX_SIZE];
                 System.Buffer.BlockCopy(content, 0, sendContent, 0, content.Length);
                 return sendContent;
             }
@@ -1111,13 +1111,13 @@ namespace OEM_KS98.Views.Settings
             var sendContent = new byte[numberOfBlocks * 128];
 
             //Sonderfall letzter block darf nicht überlaufen
-            if (sendContent.Length>124928)
+            if (sendContent.Length>Statics.TYP_KS98_2_START_SCREEN_MAX_SIZE)
             {
                 sendContent=new byte[sendContent.Length - 128];
             }
 
             //Bild size greater than availible space
-            if(sendContent.Length>124928)
+            if(sendContent.Length>Statics.TYP_KS98_2_START_SCREEN_MAX_SIZE)
             {
                 showError(Resource1.IDS_ERROR_START_SCREEN_TO_BIG);
                 progressBarReadWrite.Hide();

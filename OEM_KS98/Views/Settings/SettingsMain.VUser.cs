@@ -199,9 +199,9 @@ namespace OEM_KS98.Views.Settings
             VUSERPanel.Update();
             // Row i is the element index, 0 to 15. Column j is the state: 0 for off and 1 for on,
             // matching the NameOFF/NameON mapping in the Delete key handler.
-            for (int i = 0; i < 16; ++i)
+            for (int i = 0; i < Page.ImageTableMaxRow; ++i)
             {
-                for (int j = 0; j < 2; ++j)
+                for (int j = 0; j < Page.ImageTableMaxColumn; ++j)
                 {
                     PictureBox picturebox = currentPage.GetPictureBox(i, j);
                     if (picturebox != null)
@@ -241,7 +241,7 @@ namespace OEM_KS98.Views.Settings
                 {
                     if (currentPage.HideStatusBar)
                     {
-                        newheight = 240;
+                        newheight = VUSER.PreviewDefaultHeight;
                         newpoint = m_VUSER.PreviewDefaultShow;
                     }
                     else
@@ -252,7 +252,7 @@ namespace OEM_KS98.Views.Settings
                 }
                 else
                 {
-                    newheight = 240;
+                    newheight = VUSER.PreviewDefaultHeight;
                     newpoint = m_VUSER.PreviewDefaultShow;
                 }
             }
@@ -428,7 +428,7 @@ namespace OEM_KS98.Views.Settings
                     {
                         // The row is selected and highlighted only when the grid holds all 16
                         // rows; with fewer rows the selection is cleared instead.
-                        if (dataGridViewVUSERElements.Rows.Count == 16)
+                        if (dataGridViewVUSERElements.Rows.Count == Page.ImageTableMaxRow)
                         {
                             dataGridViewVUSERElements.Rows[dataGridViewCell.RowIndex].Selected = true;
                             SetPictureBoxHighlight(picturebox);
@@ -694,7 +694,7 @@ namespace OEM_KS98.Views.Settings
             {
                 if (currentPair.Value.UseType.Equals("Yes") || currentPair.Value.UseType.Equals("No"))
                 {
-                    int MaxByteBuffer = 16;
+                    int MaxByteBuffer = Statics.TYP_KS98_2_VUSER_IMAGE_NAME_SIZE;
                     // Each character is cast to a byte, keeping only its low 8 bits, and a
                     // terminating zero is appended. "pump_on" gives 8 bytes. Only the first 16
                     // bytes fit the buffer, so a name of 16 or more characters is cut to 16
@@ -717,7 +717,7 @@ namespace OEM_KS98.Views.Settings
                         // ImageConverter turns the bitmap into its encoded image bytes, and these
                         // make up the entry's payload.
                         byte[] bytes = (byte[])converter.ConvertTo(bitmap, typeof(byte[]));
-                        int length = MaxByteBuffer + 4 + bytes.Length;
+                        int length = MaxByteBuffer + Statics.TYP_KS98_2_VUSER_IMAGE_OFFSET_SIZE + bytes.Length;
 
                         byte[] length32bitsInBytes = BitConverter.GetBytes(length);
                         byte[] filecontent = new byte[length];
@@ -725,8 +725,8 @@ namespace OEM_KS98.Views.Settings
                         //Map data in defined register address
                         System.Buffer.BlockCopy(namebuffer, 0, filecontent, 0, namebuffer.Length);
 
-                        System.Buffer.BlockCopy(length32bitsInBytes, 0, filecontent, namebuffer.Length, 4);
-                        System.Buffer.BlockCopy(bytes, 0, filecontent, namebuffer.Length + 4, bytes.Length);
+                        System.Buffer.BlockCopy(length32bitsInBytes, 0, filecontent, namebuffer.Length, Statics.TYP_KS98_2_VUSER_IMAGE_OFFSET_SIZE);
+                        System.Buffer.BlockCopy(bytes, 0, filecontent, namebuffer.Length + Statics.TYP_KS98_2_VUSER_IMAGE_OFFSET_SIZE, bytes.Length);
 
                         // The first entry becomes the block as it is. Each later entry is appended
                         // by allocating a new array and copying the old block and the entry into
@@ -774,7 +774,7 @@ namespace OEM_KS98.Views.Settings
             // DoEvents lets the progress bar paint before the blocking write call below.
             Application.DoEvents();
 
-            Response response = m_tCom.writeTestImageData(337641472, output, communicationType);
+            Response response = m_tCom.writeTestImageData(Statics.START_VUSER_DATA_ADDRESS, output, communicationType);
 
             // Only for CommunicationType.All is the bar hidden and a result message shown. On
             // failure the method returns after the error message without reaching

@@ -305,10 +305,10 @@ namespace OEM_KS98.Views.Settings
       this.UpdateVUSERAreas();
       m_VUSER.PreviewDefaultShow = new Point(this.VUSERDefaultPanel.Location.X , this.VUSERDefaultPanel.Location.Y);
 
-      var location = this.VUSERDefaultPanel.Location.Y + 34;
+      var location = this.VUSERDefaultPanel.Location.Y + VUSER.PreviewStatusOffset;
       m_VUSER.PreviewStatusShow = new Point(this.VUSERDefaultPanel.Location.X, location); 
 
-      location = this.VUSERDefaultPanel.Location.Y + 59;
+      location = this.VUSERDefaultPanel.Location.Y + VUSER.PreviewTitelOffset;
       m_VUSER.PreviewTitelShow = new Point(this.VUSERDefaultPanel.Location.X, location); 
       this.comboBoxVUSERPage.SelectedIndex = 0;
       this.RefreshVUSER();
@@ -320,14 +320,14 @@ namespace OEM_KS98.Views.Settings
       if (m_VUSER != null)
       {
         this.comboBoxVUSERPage.Items.Clear();
-        for(int template = 0; template < 10; template++)
+        for(int template = 0; template < VUSER.PageSize; template++)
         {
           if (!m_VUSER.PageExists(template))
           {
             m_VUSER.AddPage(template);
           }
           //fill default template
-          for (int element = 0; element < 16; element++)
+          for (int element = 0; element < Page.ImageTableMaxRow; element++)
           {
             var el = m_VUSER.GetCurrentPage().SetAsDefaultElement(element);
             m_VUSER.AddElementToPage(template, el);

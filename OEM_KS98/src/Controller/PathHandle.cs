@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using OEM_KS98.Data;
 using OEM_KS98.Properties;
 using OEM_KS98.src.Model.Data;
 
@@ -75,7 +76,7 @@ namespace OEM_KS98.src.Controller
 
         public string CreateTemporarySavePath()
         {
-            var savingPath =  Path.Combine(Path.GetTempPath(), @"RENNEDOR Tools\OEM_KS98-2", Path.GetFileName(GetUserProject()));
+            var savingPath =  Path.Combine(Path.GetTempPath(), Statics.DEFAULT_RENNEDOR_TOOLS_OEM_PATH, Path.GetFileName(GetUserProject()));
             Directory.CreateDirectory(savingPath);
             return savingPath;
         }
@@ -97,7 +98,7 @@ namespace OEM_KS98.src.Controller
 
         public void AddRecentPath(string filePath)
         {
-            SetRecentPathList($"{Settings.Default.RecentPaths}{Convert.ToChar(0xA)}{filePath}");
+            SetRecentPathList($"{Settings.Default.RecentPaths}{Statics.LINEBREAK}{filePath}");
         }
 
         public void SetRecentPathList(string RecentFilesList)
