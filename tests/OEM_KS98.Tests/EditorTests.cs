@@ -1,4 +1,4 @@
-// The colour, logo, start screen and icon editors (J2-J6) through the form, and the rules they rest on.
+// The colour, logo, start screen and icon editors through the form, and the rules they rest on.
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;

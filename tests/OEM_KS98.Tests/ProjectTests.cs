@@ -13,7 +13,7 @@ using Xunit;
 
 namespace OEM_KS98.Tests
 {
-    /// <summary>Projects (J8): Save as, New, Load all through a recent entry, and the rules under them.</summary>
+    /// <summary>Projects: Save as, New, Load all through a recent entry, and the rules under them.</summary>
     public class ProjectTests : IDisposable
     {
         private readonly string dir = Path.Combine(Path.GetTempPath(), "ProjectTests-" + Guid.NewGuid().ToString("N"));

@@ -1,4 +1,4 @@
-// User pages (VUSER tab, J7): file manager, images per element and page, drag, Delete, state, bars,
+// User pages (VUSER tab): file manager, images per element and page, drag, Delete, state, bars,
 // background and Clear, driven through the form's controls so that only wired handlers run.
 using System;
 using System.Drawing;
