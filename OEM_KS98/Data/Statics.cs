@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Runtime.InteropServices;
-using System.Drawing.Imaging;
 
 namespace OEM_KS98.Data
 {

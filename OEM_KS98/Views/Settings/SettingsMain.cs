@@ -332,7 +332,7 @@ namespace OEM_KS98.Views.Settings
             var el = m_VUSER.GetCurrentPage().SetAsDefaultElement(element);
             m_VUSER.AddElementToPage(template, el);
           }
-          OEM_KS98.Items.ComboboxItem item = new OEM_KS98.Items.ComboboxItem();
+          ComboboxItem item = new ComboboxItem();
           item.Text = string.Format("{0} {1}", Resource1.IDS_PAGE, template + 1);
           item.Value = template;
           this.comboBoxVUSERPage.Items.Add(item);
