@@ -4,7 +4,7 @@ namespace ModbusClient
     {
         public DeviceInfo (
             short deviceAddress,
-            int baudraterate,
+            int baudrate,
             short databits,
             short parity,
             short stopbits,
@@ -14,7 +14,7 @@ namespace ModbusClient
             int FUidentifier)
         {
             this.deviceAddress = deviceAddress;
-            this.baudraterate = baudraterate;
+            this.baudrate = baudrate;
             this.databits = databits;
             this.parity = parity;
             this.stopbits = stopbits;
@@ -25,7 +25,7 @@ namespace ModbusClient
         }
 
         public short deviceAddress { get; set; }
-        public int baudraterate { get; set; }
+        public int baudrate { get; set; }
         public short databits { get; set; }
         public short parity { get; set; }
         public short stopbits { get; set; }

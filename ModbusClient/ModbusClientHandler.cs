@@ -17,7 +17,7 @@ namespace ModbusClient {
 
         private Int16 m_lineHandle = -1;
         private Int16 m_port { get; set; }
-        private Int32 m_baudraterate { get; set; }
+        private Int32 m_baudrate { get; set; }
         private Int16 m_databits { get; set; }
         private Int16 m_parity { get; set; }
         private Int16 m_stopbits { get; set; }
@@ -34,12 +34,12 @@ namespace ModbusClient {
 		private void init() {
 			m_lineHandle = -1;
 			m_port = 1;
-			setDevice((int) Statics.DeviceTypeIdentifer.KS98_2);
+			setDevice((int) Statics.DeviceTypeIdentifier.KS98_2);
 		}
 		public void setDevice(int typeIdentifier) {
-			Statics.DeviceTypeIdentifer typeId = (Statics.DeviceTypeIdentifer) typeIdentifier;
+			Statics.DeviceTypeIdentifier typeId = (Statics.DeviceTypeIdentifier) typeIdentifier;
 			DeviceInfo dInfo;
-			if(typeId == Statics.DeviceTypeIdentifer.KS98_2) {
+			if(typeId == Statics.DeviceTypeIdentifier.KS98_2) {
 				dInfo = Statics.KS98_2;
 			} else {
 				dInfo = Statics.KS98_2;
@@ -48,7 +48,7 @@ namespace ModbusClient {
 		}
 		private void setDevice(DeviceInfo deviceInfo) {
 			m_deviceAddress = deviceInfo.deviceAddress;
-			m_baudraterate = deviceInfo.baudraterate;
+			m_baudrate = deviceInfo.baudrate;
 			m_databits = deviceInfo.databits;
 			m_parity = deviceInfo.parity;
 			m_stopbits = deviceInfo.stopbits;
@@ -76,7 +76,7 @@ namespace ModbusClient {
 		//Methods
 		public OpenResponse Open() {
 			safeUpdateCallback(0);
-			Int16 errorCode = dll_mbus_open(m_port, m_baudraterate, m_databits, m_parity,
+			Int16 errorCode = dll_mbus_open(m_port, m_baudrate, m_databits, m_parity,
 				m_stopbits, m_retries, m_timeout, m_mode, ref m_lineHandle);
 			return new OpenResponse(errorCode == (Int16)Statics.ErrorCodes.SUCCESS, errorCode);
 		}
@@ -113,7 +113,7 @@ namespace ModbusClient {
 				}
 				dataSize -= partLength;
 				iterations ++;
-				safeUpdateCallback(1f - ((float)dataSize)/((float)data.Length));
+				safeUpdateCallback(1f - (float)dataSize / data.Length);
 			}
 			partData = new byte[dataSize];
 			Buffer.BlockCopy(data, iterations * partLength, partData, 0, dataSize);
@@ -131,7 +131,7 @@ namespace ModbusClient {
 			byte[] _address = BitConverter.GetBytes(address);
 			Array.Reverse(_address);
 			Buffer.BlockCopy(_address, 0, senddata, 2, 4);
-			byte[] _size = BitConverter.GetBytes((Int16) Math.Ceiling((float) data.Length/(float) 2));
+			byte[] _size = BitConverter.GetBytes((Int16) Math.Ceiling((float) data.Length / 2));
 			Array.Reverse(_size);
 			Buffer.BlockCopy(_size, 0, senddata, 6, 2);
 			Buffer.BlockCopy(data, 0, senddata, 8, data.Length);
@@ -147,16 +147,16 @@ namespace ModbusClient {
 			try {
 				UInt16 wAddr = Convert.ToUInt16(address);
 				byte[] rdata = new byte[255];		//dummy
-				Int16 wordsToWrite = Convert.ToInt16(Math.Ceiling((float) senddata.Length/(float) 2));
+				Int16 wordsToWrite = Convert.ToInt16(Math.Ceiling((float) senddata.Length / 2));
 				Int16 maxlen = Convert.ToInt16(rdata.Length);
 
 				Int16 rval = dll_mbus_ReadWrite(m_lineHandle, m_deviceAddress, (Int16) Statics.ModbusFunc.WRITE_NWORDS, wAddr, wordsToWrite, maxlen, ref rdata[0], ref senddata[0]);
 				if(rval != (Int16) Statics.ErrorCodes.SUCCESS) {
 					return new WriteResponse(false, rval);
 				} else {
-					Int16 responsedAddress = BitConverter.ToInt16(new byte[] { rdata[3], rdata[2] }, 0);
+					Int16 respondedAddress = BitConverter.ToInt16(new byte[] { rdata[3], rdata[2] }, 0);
 					Int16 respondedWordsWritten = BitConverter.ToInt16(new byte[] { rdata[5], rdata[4] }, 0);
-					bool expected = rdata[0] == m_deviceAddress && rdata[1] == (short) Statics.ModbusFunc.WRITE_NWORDS && responsedAddress == wAddr && respondedWordsWritten == wordsToWrite;
+					bool expected = rdata[0] == m_deviceAddress && rdata[1] == (short) Statics.ModbusFunc.WRITE_NWORDS && respondedAddress == wAddr && respondedWordsWritten == wordsToWrite;
 					return new WriteResponse(expected, (short) (expected ? Statics.ErrorCodes.SUCCESS : Statics.ErrorCodes.WRITE_ERROR_UNEXPECTED_RESPONSE));
 				}
 			} catch(Exception) {
@@ -190,7 +190,7 @@ namespace ModbusClient {
 
 			WriteResponse readConfigResponse = WriteData(m_FUidentifier, data);
 			if(readConfigResponse.success) {
-				return ReadData(m_FUidentifier, (short) Math.Ceiling((float) numberOfBytes / (float) 2));
+				return ReadData(m_FUidentifier, (short) Math.Ceiling((float) numberOfBytes / 2));
 			} else {
 				return new ReadResponse(false, null, readConfigResponse.errorCode);
 			}
@@ -213,7 +213,7 @@ namespace ModbusClient {
 					Buffer.BlockCopy(response.data, 0, data, iterations * Statics.TYP_KS98_2_MAX_READ_DATA_SIZE, nReadBytes);
 					numberOfBytes -= nReadBytes;
 					iterations ++;
-					safeUpdateCallback(1f - ((float) numberOfBytes/(float) data.Length));
+					safeUpdateCallback(1f - (float) numberOfBytes / data.Length);
 				} else {
 					return response;
 				}
@@ -236,8 +236,8 @@ namespace ModbusClient {
 					if(!(rdata[0] == m_deviceAddress && rdata[1] == (short) Statics.ModbusFunc.READ_NWORDS && rdata[2] == 2 * wordsToRead)) {
 						return new ReadResponse(false, null, (short) Statics.ErrorCodes.READ_ERROR_UNEXPECTED_RESPONSE);
 					}
-					byte[] data = new byte[(int) rdata[2]];
-					Buffer.BlockCopy(rdata, 3, data, 0, (int) rdata[2]);
+					byte[] data = new byte[rdata[2]];
+					Buffer.BlockCopy(rdata, 3, data, 0, rdata[2]);
 					return new ReadResponse(true, data, 0);
 				}
 			} catch(Exception) {

@@ -31,7 +31,7 @@ namespace ModbusClient {
 			WRITE_ERROR_FATAL = -500,
 			WRITE_ERROR_UNEXPECTED_RESPONSE = -501,
 		}
-		public enum DeviceTypeIdentifer {
+		public enum DeviceTypeIdentifier {
 			KS98_2 = 230
 		}
 

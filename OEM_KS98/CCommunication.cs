@@ -310,7 +310,7 @@ namespace OEM_KS98
             return rrespond;
         }
 
-        public Response FU_readVuserImages(CommunicationType communicationType, int StartadressOffset)
+        public Response FU_readVuserImages(CommunicationType communicationType, int startAddressOffset)
         {
             //start Communication only when communication Type is All or OpenClientActivateFU
             if (communicationType.Equals(CommunicationType.All) || communicationType.Equals(CommunicationType.OpenClientActivateFU))
@@ -336,7 +336,7 @@ namespace OEM_KS98
             }
             
             //Read first 20 bytes of V-User images on FLASH. If a valid image exist, images can be read out
-            ReadResponse rrespond = client.ReadFlashData(Statics.START_VUSER_DATA_ADDRESS + StartadressOffset, Statics.TYP_KS98_2_VUSER_IMAGE_HEADER_SIZE);
+            ReadResponse rrespond = client.ReadFlashData(Statics.START_VUSER_DATA_ADDRESS + startAddressOffset, Statics.TYP_KS98_2_VUSER_IMAGE_HEADER_SIZE);
             byte[] prefix = rrespond.data;
             if (!rrespond.success)
             {
@@ -358,7 +358,7 @@ namespace OEM_KS98
             }
             else
             {
-                rrespond = client.ReadFlashData(Statics.START_VUSER_DATA_ADDRESS + StartadressOffset, (int)datalength);
+                rrespond = client.ReadFlashData(Statics.START_VUSER_DATA_ADDRESS + startAddressOffset, (int)datalength);
             }
             if (!rrespond.success)
             {

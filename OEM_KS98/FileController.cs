@@ -299,23 +299,23 @@ namespace OEM_KS98 {
             }
         }
 
-        public void ClearTemoraryDirectory() {
+        public void ClearTemporaryDirectory() {
             DeleteDirectoryIfExist(
             Path.Combine(Path.GetTempPath(), Statics.DEFAULT_RENNEDOR_TOOLS_OEM_PATH)
             );
         }
 
         private SaveFileDialog showSaveFileDialog(string file, bool export) {
-            SaveFileDialog openFileDialog = new SaveFileDialog();
-            openFileDialog.Title = (export ? Resource1.IDS_FILE_EXPORT_1 : Resource1.IDS_FILE_SAVE_1) + file + (export ? Resource1.IDS_FILE_EXPORT_2 : Resource1.IDS_FILE_SAVE_2);
-            openFileDialog.InitialDirectory = m_pathHandle.GetUserProjectPath();
-            openFileDialog.Filter = export ? getExportFilter(file) : getFilter(file);
-            DialogResult res = openFileDialog.ShowDialog();
+            SaveFileDialog saveFileDialog = new SaveFileDialog();
+            saveFileDialog.Title = (export ? Resource1.IDS_FILE_EXPORT_1 : Resource1.IDS_FILE_SAVE_1) + file + (export ? Resource1.IDS_FILE_EXPORT_2 : Resource1.IDS_FILE_SAVE_2);
+            saveFileDialog.InitialDirectory = m_pathHandle.GetUserProjectPath();
+            saveFileDialog.Filter = export ? getExportFilter(file) : getFilter(file);
+            DialogResult res = saveFileDialog.ShowDialog();
             if (res == DialogResult.Abort || res == DialogResult.Cancel) {
                 return null;
             }
-            m_pathHandle.SetUserProjectFilePath(openFileDialog.FileName);
-            return openFileDialog;
+            m_pathHandle.SetUserProjectFilePath(saveFileDialog.FileName);
+            return saveFileDialog;
         }
 
         public string GetCurrentFilePath() {
@@ -393,7 +393,7 @@ namespace OEM_KS98 {
             m_pathHandle.SetRecentPathList(recentFiles);
         }
 
-        internal string GetRecentFilePahts() {
+        internal string GetRecentFilePaths() {
             return m_pathHandle.GetRecentPaths();
         }
 

@@ -286,7 +286,7 @@ namespace OEM_KS98.Data
             }
 
 
-            DirectoryInfo info = Directory.CreateDirectory(dirPath);
+            Directory.CreateDirectory(dirPath);
 
             FileManager tempFileManager = new FileManager();
             tempFileManager.SetFiles(this.fileManager.GetFiles);
@@ -320,7 +320,7 @@ namespace OEM_KS98.Data
             String VUSERPageDirPath = Path.Combine(DestinationPath, "VUSERPagesData");
 
 
-            info = Directory.CreateDirectory(VUSERPageDirPath);
+            Directory.CreateDirectory(VUSERPageDirPath);
 
             for (int i = 0; i < PageSize; i++)
             {
@@ -346,13 +346,13 @@ namespace OEM_KS98.Data
 
             for (int i = 0; i < PageSize; i++)
             {
-                String PageStudyPath = Path.Combine(importVUSERPagePath, String.Format("{0}.json", i));
+                String PageFilePath = Path.Combine(importVUSERPagePath, String.Format("{0}.json", i));
 
                 Page page = new Page(i);
                 
-                if (File.Exists(PageStudyPath))
+                if (File.Exists(PageFilePath))
                 {
-                    page = JsonConvert.DeserializeObject<Page>(File.ReadAllText(PageStudyPath));
+                    page = JsonConvert.DeserializeObject<Page>(File.ReadAllText(PageFilePath));
 
                     for (int j = 0; j < page.Elements.Count; j++)
                     {

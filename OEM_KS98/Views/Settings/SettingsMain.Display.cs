@@ -245,14 +245,14 @@ namespace OEM_KS98.Views.Settings
                     SetPictureBoxHighlight(pb);
                 }
                 else
-                    ResetPictureBoxHightlight();
+                    ResetPictureBoxHighlight();
             }
         }
 
         /// <summary>
         /// Resets the image-selection highlight-overlay.
         /// </summary>
-        private void ResetPictureBoxHightlight()
+        private void ResetPictureBoxHighlight()
         {
             VUSERHighLightPanel.Width = 0;
             VUSERHighLightPanel.Height = 0;
@@ -275,7 +275,7 @@ namespace OEM_KS98.Views.Settings
                 ClickedPictureBox.BringToFront();
             }
             else {
-                ResetPictureBoxHightlight();
+                ResetPictureBoxHighlight();
             }
         }
 
@@ -290,7 +290,7 @@ namespace OEM_KS98.Views.Settings
             {
                 PictureBox pb = m_VUSER.GetCurrentPage().GetPictureBox(m_VUSER.CurrentRowIndex, m_VUSER.CurrentColumnIndex);
                 if (pb != null) {
-                    ResetPictureBoxHightlight();
+                    ResetPictureBoxHighlight();
                     int width = e.X + pb.Left - m_VUSER.CurrentMouseDownDisplayLocation.X;
                     int height = e.Y + pb.Top - m_VUSER.CurrentMouseDownDisplayLocation.Y;
 
@@ -402,7 +402,7 @@ namespace OEM_KS98.Views.Settings
 
                 e.Cancel = FormShouldBeClosed == false;
                 if (FormShouldBeClosed) {
-                    m_FileController.ClearTemoraryDirectory();
+                    m_FileController.ClearTemporaryDirectory();
                 }
             }
         }

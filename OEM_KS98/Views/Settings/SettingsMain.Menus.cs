@@ -5,7 +5,7 @@
  * form's properties (the colour table by set and area, the logo, start-screen and icon paths, and
  * the selection indexes), and the preview controls are repainted from that state. Every device
  * operation first goes through the port dialog and a device-info upload in
- * startToolStripMenuItem_Click. The read-all and write-all commands chain several transfers that
+ * startCommunication. The read-all and write-all commands chain several transfers that
  * share one opened client and a status flag on the communication object.
  */
 using ClassLib;
@@ -497,7 +497,7 @@ namespace OEM_KS98.Views.Settings
         private void UpdateRecentPathsMenu()
         {
             
-            List<string> paths = m_FileController.GetRecentFilePahts().Split('\n').ToList();
+            List<string> paths = m_FileController.GetRecentFilePaths().Split('\n').ToList();
             paths = Enumerable.Reverse(paths).Distinct().Reverse().ToList();
             // Missing files and directories are dropped. The empty entry produced by the leading
             // newline of the stored string is dropped here as well, because File.Exists is false
@@ -656,7 +656,7 @@ namespace OEM_KS98.Views.Settings
         {
             // The port dialog and the device-info upload must both succeed before any transfer; a
             // cancelled dialog or a failed upload stops here with nothing sent.
-            if (startToolStripMenuItem_Click(sender, e) == false)
+            if (startCommunication(sender, e) == false)
             {
                 return;
             }
@@ -689,7 +689,7 @@ namespace OEM_KS98.Views.Settings
 
         private void writeDeviceToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            if (startToolStripMenuItem_Click(sender, e) == false)
+            if (startCommunication(sender, e) == false)
             {
                 return;
             }
@@ -725,7 +725,7 @@ namespace OEM_KS98.Views.Settings
         /// current port. The chosen port is stored on m_tCom before the upload, and any other
         /// result code is shown as an error.
         /// </summary>
-        private bool startToolStripMenuItem_Click(object sender, EventArgs e)
+        private bool startCommunication(object sender, EventArgs e)
         {
             StartComSetting startComSetting = new StartComSetting(this.bDemoLicence);
             startComSetting.m_iComPort = m_tCom.getPort();
@@ -752,7 +752,7 @@ namespace OEM_KS98.Views.Settings
         /// </summary>
         private void resetDeviceToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            if (startToolStripMenuItem_Click(sender, e) == false)
+            if (startCommunication(sender, e) == false)
             {
                 return;
             }
@@ -1086,7 +1086,7 @@ namespace OEM_KS98.Views.Settings
         //helper
         private void delegateSettingTransaction(object sender, EventArgs e, Action methodAction)
         {
-            if (startToolStripMenuItem_Click(sender, e) == false)
+            if (startCommunication(sender, e) == false)
             {
                 return;
             }

@@ -74,22 +74,22 @@ namespace OEM_KS98.Views.Settings
 
 
             //get icon data of icon 1 off
-            int i5Length = i2Start - i1End;
+            int i1OffLength = i2Start - i1End;
 
-            if (i5Length < 0)
+            if (i1OffLength < 0)
             {
                 showError(String.Format(Resource1.IDS_ERROR_READ_ICONS_OFFSETS_ORDER, Resource1.ICON_OFF, 1));
                 return;
             }
 
-            if (i5Length > Statics.TYP_KS98_2_ICONS_MAX_SIZE - i1End)
+            if (i1OffLength > Statics.TYP_KS98_2_ICONS_MAX_SIZE - i1End)
             {
-                showError(String.Format(Resource1.IDS_ERROR_READ_ICONS_OFFSETS_SIZE, Resource1.ICON_OFF, 1, i5Length, Statics.TYP_KS98_2_ICONS_MAX_SIZE - i1End));
+                showError(String.Format(Resource1.IDS_ERROR_READ_ICONS_OFFSETS_SIZE, Resource1.ICON_OFF, 1, i1OffLength, Statics.TYP_KS98_2_ICONS_MAX_SIZE - i1End));
                 return;
             }
 
-            byte[] data_i1_off = new byte[i5Length];
-            Buffer.BlockCopy(responseData, 16 + i1End, data_i1_off, 0, i5Length);
+            byte[] data_i1_off = new byte[i1OffLength];
+            Buffer.BlockCopy(responseData, 16 + i1End, data_i1_off, 0, i1OffLength);
 
 
 
@@ -113,22 +113,22 @@ namespace OEM_KS98.Views.Settings
 
 
             //get icon data of icon 2 off
-            int i6Length = i3Start - i2End;
+            int i2OffLength = i3Start - i2End;
 
-            if (i6Length < 0)
+            if (i2OffLength < 0)
             {
                 showError(String.Format(Resource1.IDS_ERROR_READ_ICONS_OFFSETS_ORDER, Resource1.ICON_OFF, 2));
                 return;
             }
 
-            if (i6Length > Statics.TYP_KS98_2_ICONS_MAX_SIZE - i2End)
+            if (i2OffLength > Statics.TYP_KS98_2_ICONS_MAX_SIZE - i2End)
             {
-                showError(String.Format(Resource1.IDS_ERROR_READ_ICONS_OFFSETS_SIZE, Resource1.ICON_OFF, 2, i6Length, Statics.TYP_KS98_2_ICONS_MAX_SIZE - i2End));
+                showError(String.Format(Resource1.IDS_ERROR_READ_ICONS_OFFSETS_SIZE, Resource1.ICON_OFF, 2, i2OffLength, Statics.TYP_KS98_2_ICONS_MAX_SIZE - i2End));
                 return;
             }
 
-            byte[] data_i2_off = new byte[i6Length];
-            Buffer.BlockCopy(responseData, 16 + i2End, data_i2_off, 0, i6Length);
+            byte[] data_i2_off = new byte[i2OffLength];
+            Buffer.BlockCopy(responseData, 16 + i2End, data_i2_off, 0, i2OffLength);
 
 
 
@@ -152,22 +152,22 @@ namespace OEM_KS98.Views.Settings
 
 
             //get icon data of icon 3 off
-            int i7Length = i4Start - i3End;
+            int i3OffLength = i4Start - i3End;
 
-            if (i7Length < 0)
+            if (i3OffLength < 0)
             {
                 showError(String.Format(Resource1.IDS_ERROR_READ_ICONS_OFFSETS_ORDER, Resource1.ICON_OFF, 3));
                 return;
             }
 
-            if (i7Length > Statics.TYP_KS98_2_ICONS_MAX_SIZE - i3End)
+            if (i3OffLength > Statics.TYP_KS98_2_ICONS_MAX_SIZE - i3End)
             {
-                showError(String.Format(Resource1.IDS_ERROR_READ_ICONS_OFFSETS_SIZE, Resource1.ICON_OFF, 3, i7Length, Statics.TYP_KS98_2_ICONS_MAX_SIZE - i3End));
+                showError(String.Format(Resource1.IDS_ERROR_READ_ICONS_OFFSETS_SIZE, Resource1.ICON_OFF, 3, i3OffLength, Statics.TYP_KS98_2_ICONS_MAX_SIZE - i3End));
                 return;
             }
 
-            byte[] data_i3_off = new byte[i7Length];
-            Buffer.BlockCopy(responseData, 16 + i3End, data_i3_off, 0, i7Length);
+            byte[] data_i3_off = new byte[i3OffLength];
+            Buffer.BlockCopy(responseData, 16 + i3End, data_i3_off, 0, i3OffLength);
 
 
 
@@ -191,22 +191,22 @@ namespace OEM_KS98.Views.Settings
 
 
             //get icon data of icon 4 off
-            int i8Length = iEnd - i4End;
+            int i4OffLength = iEnd - i4End;
 
-            if (i8Length < 0)
+            if (i4OffLength < 0)
             {
                 showError(String.Format(Resource1.IDS_ERROR_READ_ICONS_OFFSETS_ORDER, Resource1.ICON_OFF, 4));
                 return;
             }
 
-            if (i8Length > Statics.TYP_KS98_2_ICONS_MAX_SIZE - i4End)
+            if (i4OffLength > Statics.TYP_KS98_2_ICONS_MAX_SIZE - i4End)
             {
-                showError(String.Format(Resource1.IDS_ERROR_READ_ICONS_OFFSETS_SIZE, Resource1.ICON_OFF, 4, i8Length, Statics.TYP_KS98_2_ICONS_MAX_SIZE - i4End));
+                showError(String.Format(Resource1.IDS_ERROR_READ_ICONS_OFFSETS_SIZE, Resource1.ICON_OFF, 4, i4OffLength, Statics.TYP_KS98_2_ICONS_MAX_SIZE - i4End));
                 return;
             }
 
-            byte[] data_i4_off = new byte[i8Length];
-            Buffer.BlockCopy(responseData, 16 + i4End, data_i4_off, 0, i8Length);
+            byte[] data_i4_off = new byte[i4OffLength];
+            Buffer.BlockCopy(responseData, 16 + i4End, data_i4_off, 0, i4OffLength);
 
 
             //IMAGE_1
@@ -217,14 +217,14 @@ namespace OEM_KS98.Views.Settings
                 showError(String.Format(Resource1.IDS_ERROR_READ_ICON_IMAGE_FORMAT, Resource1.ICON_ON, 1));
                 return;
             }
-            Bitmap i_1 = Statics.byteArrayToImage(data_i1);
-            if (i_1 == null)
+            Bitmap iconImage = Statics.byteArrayToImage(data_i1);
+            if (iconImage == null)
             {
                 showError(String.Format(Resource1.IDS_ERROR_READ_ICON_IMAGE_FORMAT, Resource1.ICON_ON, 1));
                 return;
             }
             m_iconsData[0, 0] = data_i1;
-            icon1_on.Image = i_1;
+            icon1_on.Image = iconImage;
 
 
             //IMAGE_1_OFF
@@ -235,14 +235,14 @@ namespace OEM_KS98.Views.Settings
                 showError(String.Format(Resource1.IDS_ERROR_READ_ICON_IMAGE_FORMAT, Resource1.ICON_OFF, 1));
                 return;
             }
-            i_1 = Statics.byteArrayToImage(data_i1_off);
-            if (i_1 == null)
+            iconImage = Statics.byteArrayToImage(data_i1_off);
+            if (iconImage == null)
             {
                 showError(String.Format(Resource1.IDS_ERROR_READ_ICON_IMAGE_FORMAT, Resource1.ICON_OFF, 1));
                 return;
             }
             m_iconsData[1, 0] = data_i1_off;
-            icon1_off.Image = i_1;
+            icon1_off.Image = iconImage;
 
 
 
@@ -254,14 +254,14 @@ namespace OEM_KS98.Views.Settings
                 showError(String.Format(Resource1.IDS_ERROR_READ_ICON_IMAGE_FORMAT, Resource1.ICON_ON, 2));
                 return;
             }
-            i_1 = Statics.byteArrayToImage(data_i2);
-            if (i_1 == null)
+            iconImage = Statics.byteArrayToImage(data_i2);
+            if (iconImage == null)
             {
                 showError(String.Format(Resource1.IDS_ERROR_READ_ICON_IMAGE_FORMAT, Resource1.ICON_ON, 2));
                 return;
             }
             m_iconsData[0, 1] = data_i2;
-            icon2_on.Image = i_1;
+            icon2_on.Image = iconImage;
 
 
             //IMAGE_2_OFF
@@ -272,14 +272,14 @@ namespace OEM_KS98.Views.Settings
                 showError(String.Format(Resource1.IDS_ERROR_READ_ICON_IMAGE_FORMAT, Resource1.ICON_OFF, 2));
                 return;
             }
-            i_1 = Statics.byteArrayToImage(data_i2_off);
-            if (i_1 == null)
+            iconImage = Statics.byteArrayToImage(data_i2_off);
+            if (iconImage == null)
             {
                 showError(String.Format(Resource1.IDS_ERROR_READ_ICON_IMAGE_FORMAT, Resource1.ICON_OFF, 2));
                 return;
             }
             m_iconsData[1, 1] = data_i2_off;
-            icon2_off.Image = i_1;
+            icon2_off.Image = iconImage;
 
 
             //IMAGE_3
@@ -290,14 +290,14 @@ namespace OEM_KS98.Views.Settings
                 showError(String.Format(Resource1.IDS_ERROR_READ_ICON_IMAGE_FORMAT, Resource1.ICON_ON, 3));
                 return;
             }
-            i_1 = Statics.byteArrayToImage(data_i3);
-            if (i_1 == null)
+            iconImage = Statics.byteArrayToImage(data_i3);
+            if (iconImage == null)
             {
                 showError(String.Format(Resource1.IDS_ERROR_READ_ICON_IMAGE_FORMAT, Resource1.ICON_ON, 3));
                 return;
             }
             m_iconsData[0, 2] = data_i3;
-            icon3_on.Image = i_1;
+            icon3_on.Image = iconImage;
 
 
             //IMAGE_3_OFF
@@ -308,14 +308,14 @@ namespace OEM_KS98.Views.Settings
                 showError(String.Format(Resource1.IDS_ERROR_READ_ICON_IMAGE_FORMAT, Resource1.ICON_OFF, 3));
                 return;
             }
-            i_1 = Statics.byteArrayToImage(data_i3_off);
-            if (i_1 == null)
+            iconImage = Statics.byteArrayToImage(data_i3_off);
+            if (iconImage == null)
             {
                 showError(String.Format(Resource1.IDS_ERROR_READ_ICON_IMAGE_FORMAT, Resource1.ICON_OFF, 3));
                 return;
             }
             m_iconsData[1, 2] = data_i3_off;
-            icon3_off.Image = i_1;
+            icon3_off.Image = iconImage;
 
 
             //IMAGE_4
@@ -326,14 +326,14 @@ namespace OEM_KS98.Views.Settings
                 showError(String.Format(Resource1.IDS_ERROR_READ_ICON_IMAGE_FORMAT, Resource1.ICON_ON, 4));
                 return;
             }
-            i_1 = Statics.byteArrayToImage(data_i4);
-            if (i_1 == null)
+            iconImage = Statics.byteArrayToImage(data_i4);
+            if (iconImage == null)
             {
                 showError(String.Format(Resource1.IDS_ERROR_READ_ICON_IMAGE_FORMAT, Resource1.ICON_ON, 4));
                 return;
             }
             m_iconsData[0, 3] = data_i4;
-            icon4_on.Image = i_1;
+            icon4_on.Image = iconImage;
 
 
             //IMAGE_4_OFF
@@ -344,14 +344,14 @@ namespace OEM_KS98.Views.Settings
                 showError(String.Format(Resource1.IDS_ERROR_READ_ICON_IMAGE_FORMAT, Resource1.ICON_OFF, 4));
                 return;
             }
-            i_1 = Statics.byteArrayToImage(data_i4_off);
-            if (i_1 == null)
+            iconImage = Statics.byteArrayToImage(data_i4_off);
+            if (iconImage == null)
             {
                 showError(String.Format(Resource1.IDS_ERROR_READ_ICON_IMAGE_FORMAT, Resource1.ICON_OFF, 4));
                 return;
             }
             m_iconsData[1, 3] = data_i4_off;
-            icon4_off.Image = i_1;
+            icon4_off.Image = iconImage;
 
 
             //current icon

@@ -116,7 +116,7 @@ namespace OEM_KS98.Views.Settings
         }
         #endregion
 
-        private void RegistEventHandles()
+        private void RegisterEventHandlers()
         {
             Application.Idle += handleVUSERPage;
         }
@@ -188,7 +188,7 @@ namespace OEM_KS98.Views.Settings
                 using(Image image = Image.FromFile(backgroundimagepath))
                 {
                     Bitmap backgroundimage = new Bitmap(image);
-                    VUSERPanel.BackgroundImage = (Image)backgroundimage;
+                    VUSERPanel.BackgroundImage = backgroundimage;
                 }
             }
             else
@@ -565,7 +565,7 @@ namespace OEM_KS98.Views.Settings
                     else
                     {
                         DeleteSingleCellEntryAndUpdateView(m_VUSER.CurrentRowIndex, m_VUSER.CurrentColumnIndex);
-                        ResetPictureBoxHightlight();
+                        ResetPictureBoxHighlight();
                     }
                 }
             }
@@ -830,7 +830,7 @@ namespace OEM_KS98.Views.Settings
                             }
                             else
                             {
-                                ResetPictureBoxHightlight();
+                                ResetPictureBoxHighlight();
                             }
                         }
                     }
@@ -988,7 +988,7 @@ namespace OEM_KS98.Views.Settings
         private void VUSERPanel_Click(object sender, EventArgs e)
         {
             // Clicking the empty panel removes the current highlight.
-            ResetPictureBoxHightlight();
+            ResetPictureBoxHighlight();
         }
 
         protected override void Dispose(bool disposing)

@@ -13,7 +13,7 @@ namespace OEM_KS98.Views.Settings
 
   public partial class SettingsMain : Form
   {
-    #region Desing Variables
+    #region Design Variables
     private PictureBox pictureBox1;
     private GroupBox grp_box_color_elements;
     private ComboBox combo_box_color_area;
@@ -268,7 +268,7 @@ namespace OEM_KS98.Views.Settings
       this.RefreshControls();
       this.InitIconData();
       this.InitVUSERPage();
-      this.RegistEventHandles();
+      this.RegisterEventHandlers();
       if (false == reinitialize)
       {
         this.ReadCommandLineArgs();

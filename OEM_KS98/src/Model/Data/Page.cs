@@ -158,8 +158,6 @@ namespace OEM_KS98.src.Model.Data
             element.PosY = posY;
             ReplaceElementAt(elementIndex, element);
 
-            Point updatedPoint = new Point(posX, posY);
-
             UpdatePictureBoxPosition(elementIndex, 0, posX, posY); //when Off pic
             UpdatePictureBoxPosition(elementIndex, 1, posX, posY); // when On pic
         }
