@@ -168,8 +168,8 @@ namespace OEM_KS98.Views.Settings
             pb.Height = iconImage.Height;
             pb.BackColor = Color.Transparent;
 
-            int x = Convert.ToInt32(dataGridViewVUSERElements.Rows[row].Cells[3].Value);
-            int y = Convert.ToInt32(dataGridViewVUSERElements.Rows[row].Cells[4].Value);
+            int x = Convert.ToInt32(dataGridViewVUSERElements.Rows[row].Cells[Element.IndexPosX].Value);
+            int y = Convert.ToInt32(dataGridViewVUSERElements.Rows[row].Cells[Element.IndexPosY].Value);
             if(x >= 0 && y >= 0)
                 pb.Location = new Point(x, y);
             return pb;
@@ -206,8 +206,8 @@ namespace OEM_KS98.Views.Settings
 
         private void SortVUserPageIconsByCurrentStateMode() {
             string mode = m_VUSER.GetCurrentPage().RadioState;
-            int visibleIndex = mode.Equals("ColStateOn") ? 1 : 0;
-            int invisibleIndex = mode.Equals("ColStateOn") ? 0 : 1;
+            int visibleIndex = mode.Equals(Element.ColStateOn) ? 1 : 0;
+            int invisibleIndex = mode.Equals(Element.ColStateOn) ? 0 : 1;
             for (int i = 0; i < Page.ImageTableMaxRow; i++) {
                 PictureBox pbVisible = m_VUSER.GetCurrentPage().GetPictureBox(i, visibleIndex);
                 if (pbVisible != null) {

@@ -97,7 +97,7 @@ namespace OEM_KS98.Views.Settings
                 // Once its elements are cleared, the page returns to the off state with both bars
                 // hidden and no background. RefreshVUSER then rebuilds the grid and preview from
                 // this state.
-                currentPage.RadioState = "ColStateOff";
+                currentPage.RadioState = Element.ColStateOff;
                 currentPage.HideStatusBar = true;
                 currentPage.HideTitelBar = true;
                 VUSERHighLightPanel.Visible = false;
@@ -164,7 +164,7 @@ namespace OEM_KS98.Views.Settings
             m_VUSER.SetCurrentPage(comboBoxVUSERPage.SelectedIndex);
             Page currentPage = m_VUSER.GetCurrentPage();
 
-            if (currentPage.RadioState.Equals("ColStateOn"))
+            if (currentPage.RadioState.Equals(Element.ColStateOn))
             {
                 radioButtonStateON.Checked = true;
             }
@@ -420,7 +420,7 @@ namespace OEM_KS98.Views.Settings
                     PictureBox pictureboxOFF = currentPage.GetPictureBox(elementIndex, 0);
                     // The box shown for the element is chosen by the page's radio state: the off
                     // box in the "ColStateOff" state, otherwise the on box.
-                    PictureBox picturebox = currentPage.RadioState.Equals("ColStateOff") ? pictureboxOFF : pictureboxON;
+                    PictureBox picturebox = currentPage.RadioState.Equals(Element.ColStateOff) ? pictureboxOFF : pictureboxON;
 
                     SetValidPictureboxCoordinates(elementIndex, pictureboxON, pictureboxOFF);
 
@@ -481,8 +481,8 @@ namespace OEM_KS98.Views.Settings
 
             if (posx >= 0 && posy >= 0)
             {
-                dataGridViewVUSERElements.Rows[ElementIndex].Cells["ColPosX"].Value = posx;
-                dataGridViewVUSERElements.Rows[ElementIndex].Cells["ColPosY"].Value = posy;
+                dataGridViewVUSERElements.Rows[ElementIndex].Cells[Element.ColPosX].Value = posx;
+                dataGridViewVUSERElements.Rows[ElementIndex].Cells[Element.ColPosY].Value = posy;
                 m_VUSER.GetCurrentPage().UpdateElementPos(ElementIndex, posx, posy);
             }
         }
@@ -500,16 +500,16 @@ namespace OEM_KS98.Views.Settings
             {
                 string StateName = dataGridViewVUSERElements.Columns[e.ColumnIndex].Name;
 
-                if (StateName.Equals("ColStateOff") || StateName.Equals("ColStateOn"))
+                if (StateName.Equals(Element.ColStateOff) || StateName.Equals(Element.ColStateOn))
                 {
                     int x = combobox.RowIndex;
                     int y = combobox.ColumnIndex;
                     string value = combobox.Value != null ? combobox.Value.ToString() : string.Empty;
-                    if (y == 2)
+                    if (y == Element.IndexNameON)
                     {
                         m_VUSER.GetCurrentPage().UpdateElementNameON(x, value);
                     }
-                    else if (y == 1)
+                    else if (y == Element.IndexNameOFF)
                     {
                         m_VUSER.GetCurrentPage().UpdateElementNameOFF(x, value);
                     }
@@ -621,8 +621,8 @@ namespace OEM_KS98.Views.Settings
                 currentElement.PosY = PosY;
                 currentPage.ReplaceElementAt(m_VUSER.CurrentRowIndex, currentElement);
 
-                dataGridViewVUSERElements.Rows[m_VUSER.CurrentRowIndex].Cells[3].Value = PosX;
-                dataGridViewVUSERElements.Rows[m_VUSER.CurrentRowIndex].Cells[4].Value = PosY;
+                dataGridViewVUSERElements.Rows[m_VUSER.CurrentRowIndex].Cells[Element.IndexPosX].Value = PosX;
+                dataGridViewVUSERElements.Rows[m_VUSER.CurrentRowIndex].Cells[Element.IndexPosY].Value = PosY;
 
                 if (currentPage.GetPictureBox(m_VUSER.CurrentRowIndex, 0) != null)
                 {
@@ -806,7 +806,7 @@ namespace OEM_KS98.Views.Settings
             dataGridViewVUSERElements.Rows[e.RowIndex].Selected = true;
             if (!StateName.Equals(string.Empty))
             {
-                if (StateName.Equals("ColStateOff") || StateName.Equals("ColStateOn"))
+                if (StateName.Equals(Element.ColStateOff) || StateName.Equals(Element.ColStateOn))
                 {
                     if (e.RowIndex >= 0)
                     {
@@ -901,13 +901,13 @@ namespace OEM_KS98.Views.Settings
         {
             // Switching the state triggers a refresh, which reorders the page's icons for the new
             // state.
-            m_VUSER.GetCurrentPage().RadioState = "ColStateOn";
+            m_VUSER.GetCurrentPage().RadioState = Element.ColStateOn;
             RefreshVUSER();
         }
 
         private void radioButtonStateOFF_Click(object sender, EventArgs e)
         {
-            m_VUSER.GetCurrentPage().RadioState = "ColStateOff";
+            m_VUSER.GetCurrentPage().RadioState = Element.ColStateOff;
             RefreshVUSER();
         }
 

@@ -342,21 +342,21 @@ namespace OEM_KS98.Views.Settings
         this.dataGridViewVUSERElements.Rows.Clear();
         this.comboBoxVUSERPage.SelectedIndex = 0;
 
-        this.dataGridViewVUSERElements.Columns.Add("ColItem", "Item");
-        this.dataGridViewVUSERElements.Columns[0].FillWeight = 40;
-        this.dataGridViewVUSERElements.Columns[0].ReadOnly = true;
+        this.dataGridViewVUSERElements.Columns.Add(Element.ColItem, "Item");
+        this.dataGridViewVUSERElements.Columns[Element.IndexInternID].FillWeight = 40;
+        this.dataGridViewVUSERElements.Columns[Element.IndexInternID].ReadOnly = true;
 
-        this.dataGridViewVUSERElements.Columns.Add("ColStateOff", Resource1.IDS_STATEOFF);
-        this.dataGridViewVUSERElements.Columns.Add("ColStateOn", Resource1.IDS_STATEON);
+        this.dataGridViewVUSERElements.Columns.Add(Element.ColStateOff, Resource1.IDS_STATEOFF);
+        this.dataGridViewVUSERElements.Columns.Add(Element.ColStateOn, Resource1.IDS_STATEON);
 
-        this.dataGridViewVUSERElements.Columns.Add("ColPosX", "X");
-        this.dataGridViewVUSERElements.Columns[3].FillWeight = 40;
-        this.dataGridViewVUSERElements.Columns.Add("ColPosY", "Y");
-        this.dataGridViewVUSERElements.Columns[4].FillWeight = 40;
+        this.dataGridViewVUSERElements.Columns.Add(Element.ColPosX, "X");
+        this.dataGridViewVUSERElements.Columns[Element.IndexPosX].FillWeight = 40;
+        this.dataGridViewVUSERElements.Columns.Add(Element.ColPosY, "Y");
+        this.dataGridViewVUSERElements.Columns[Element.IndexPosY].FillWeight = 40;
         this.dataGridViewVUSERElements.MultiSelect = false;
 
-        this.radioButtonStateON.Name = "ColStateOn";
-        this.radioButtonStateOFF.Name = "ColStateOff";
+        this.radioButtonStateON.Name = Element.ColStateOn;
+        this.radioButtonStateOFF.Name = Element.ColStateOff;
 
         foreach(DataGridViewColumn col in this.dataGridViewVUSERElements.Columns)
         {

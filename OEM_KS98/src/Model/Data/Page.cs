@@ -18,7 +18,7 @@ namespace OEM_KS98.src.Model.Data
 
         public List<Element> Elements = new List<Element>();
 
-        public string RadioState = "ColStateOff";
+        public string RadioState = Element.ColStateOff;
 
         public const int ImageTableMaxColumn = 2;
         public const int ImageTableMaxRow = 16;
